@@ -634,11 +634,11 @@ namespace AD_Tool.API
                     var code = (int)result["error"]["code"];
                     var args = result["error"]["args"];
                     throw new ServerException(
+                        code,
                         string.Format(
                             errorMessages[code].ToString(),
                             args
-                        ),
-                        code
+                        )
                     );
                 }
                 if (result.IsDefined("warnings"))
@@ -646,11 +646,11 @@ namespace AD_Tool.API
                     var code = (int)result["warnings"]["code"];
                     var args = result["warnings"]["args"];
                     throw new ServerException(
+                        code,
                         string.Format(
                             warningMessages[code].ToString(),
                             args
-                        ),
-                        code
+                        )
                     );
                 }
                 if (result.IsDefined("result"))

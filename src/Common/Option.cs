@@ -82,7 +82,7 @@ namespace AD_Tool.Common
         }
     }
 
-    public class StringUtil
+    public static class StringUtil
     {
         // エスケープ文字
         public static string[] tokens = { "\\\\", "\\\"", "\\#", "\\=", "\\+", "\\>", "\\<", "\\,", "\\;", "\\^" };
@@ -167,7 +167,7 @@ namespace AD_Tool.Common
         /// <summary>
         /// ワイルドカードを含む文字列から正規表現を生成
         /// </summary>
-        public static System.Text.RegularExpressions.Regex GetWildCardMatch(string wildcard)
+        public static System.Text.RegularExpressions.Regex GetWildCardMatch(this string wildcard)
         {
             // Everything is escaped first so that only "*" acts as a wildcard. The regex is not
             // anchored, so "a*b" becomes "a.*?b" and also matches inside a longer string.

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 namespace AD_Tool.Common
 {
-    class Util
+    static class Util
     {
         private static Logger Log = LogManager.GetCurrentClassLogger();
 
@@ -35,7 +35,7 @@ namespace AD_Tool.Common
             MessageBox.Show(message, "情報", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
-        public static string ToCSVString(string[] fields)
+        public static string ToCSVString(this string[] fields)
         {
             return string.Join(",", fields.Select(field => "\"" + EscapeCSV(field) + "\""));
         }

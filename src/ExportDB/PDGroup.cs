@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using AD_Tool.AD_Util;
-using AD_Tool.CSV;
 
 namespace AD_Tool.ExportDB
 {
@@ -33,6 +32,17 @@ namespace AD_Tool.ExportDB
         {
             public const string User = "3";
             public const string Group = "10";
+        }
+        /// <summary>
+        /// Groups テーブルの列名。DN は PDUser.Key.DN と同じ名前
+        /// </summary>
+        public static class Key
+        {
+            public const string Name = "name";
+            public const string Memo = "memo";
+            public const string PublishMembers = "publishMembers";
+            public const string Members = "members";
+            public const string DN = PDUser.Key.DN;
         }
         public class Select
         {

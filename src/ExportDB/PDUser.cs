@@ -1,7 +1,6 @@
 using AD_Tool.AD_Util;
 using AD_Tool.API;
 using AD_Tool.Common;
-using AD_Tool.CSV;
 using AD_Tool.ExportDB.Csv.User;
 using NLog;
 using System;
@@ -85,6 +84,50 @@ namespace AD_Tool.ExportDB
             public static string CorpPolicy = "2";
             public static string UserPolicy = "1";
             public static string Disable = "0";
+        }
+
+        /// <summary>
+        /// Users テーブルの列名
+        /// </summary>
+        public static class Key
+        {
+            public const string UserId = "userId";
+            public const string Password = "password";
+            public const string FamilyName = "familyName";
+            public const string FirstName = "firstName";
+            public const string FamilyNameKana = "familyNameKana";
+            public const string FirstNameKana = "firstNameKana";
+            public const string Mail = "mail";
+            public const string Role = "role";
+            public const string WorkFlowAcknowledger = "workFlowAcknowledger";
+            public const string StatusLock = "statusLock";
+            public const string UseLang = "useLang";
+            public const string SelectFolderCapacity = "selectFolderCapacity";
+            public const string Capacity = "capacity";
+            public const string CapacityUnit = "capacityUnit";
+            public const string PkiAuthentication = "pkiAuthentication";
+            public const string PkiPasswordAuthentication = "pkiPasswordAuthentication";
+            public const string UseAccessKey = "useAccessKey";
+            public const string UseAccessKeySignature = "useAccessKeySignature";
+            public const string UseAccessKeyPassword = "useAccessKeyPassword";
+            public const string MobileMailAttachmentAllowed = "mobileMailAttachmentAllowed";
+            public const string MobileOpenOtherAllowed = "mobileOpenOtherAllowed";
+            public const string UseSendbackKey = "useSendbackKey";
+            public const string UseWorkFlow = "useWorkFlow";
+            public const string UseDeviceWeb = "useDeviceWeb";
+            public const string UseDeviceIphone = "useDeviceIphone";
+            public const string UseDeviceIpad = "useDeviceIpad";
+            public const string LocalMailType = "localMailType";
+            public const string IpAddressAssign = "ipAddressAssign";
+            public const string IpAddressRanges = "ipAddressRanges";
+            public const string Comment = "comment";
+            public const string UseDeviceAndroid = "useDeviceAndroid";
+            public const string UseDeviceDTA = "useDeviceDTA";
+            public const string MobileUploadToSharedFromOtherAllowed = "mobileUploadToSharedFromOtherAllowed";
+            public const string DN = "dn";
+            public const string EnableHomeFiletimeLimitPolicy = "enableHomeFiletimeLimitPolicy";
+            public const string RequiredAccessKeyDownloadPassword = "requiredAccessKeyDownloadPassword";
+            public const string PreviewOnly = "previewOnly";
         }
 
         public class SyncState

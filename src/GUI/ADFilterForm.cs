@@ -301,7 +301,7 @@ namespace AD_Tool.GUI
             var groupFilter = adFilter.GetGroupFilter(dn);
 
             // 同期ＯＵの子の場合は、同期フラグと組み合わせる
-            var dialog = new GroupFilterForm(this.adServer.server, dn, groupFilter, ouFilter.isSync);
+            var dialog = new GroupSelectForm(this.adServer.server, dn, groupFilter, ouFilter.isSync);
             if (dialog.ShowDialog() == DialogResult.OK)
             {
                 ouFilter.groupFilter = dialog.groupFilter;

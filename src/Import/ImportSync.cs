@@ -8,6 +8,7 @@ using NLog;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Member = AD_Tool.ExportDB.PDGroup.Member;
 
 namespace AD_Tool.Import
 {
@@ -266,22 +267,22 @@ namespace AD_Tool.Import
 
                     // メンバー削除（念のため）
                     IEnumerable<string> deleteMemUsers = pdGroup.members
-                        .Where((PDGroup.Member m) => m.type == PDGroup.Type.User)
+                        .Where((PDGroup.Member m) => m.type == PDGroup.MemberType.User)
                         .Select((PDGroup.Member m) => m.id)
                         .Where((string u) => !excl.IsExclUser(u) && dbSyncUser.Contains(u) && !excl.isExclRole(userRoleMap[u]));
                     IEnumerable<string> deleteMemGroups = pdGroup.members
-                        .Where((PDGroup.Member m) => m.type == PDGroup.Type.Group)
+                        .Where((PDGroup.Member m) => m.type == PDGroup.MemberType.Group)
                         .Select((PDGroup.Member m) => m.id);
                     deleteMemGroups = deleteMemGroups
                         .Where((string u) => !excl.IsExclGroup(u) && dbSyncGroup.Contains(u));
 
                     foreach (string u in deleteMemUsers)
                     {
-                        imf.DeleteMember(groupName, PDGroup.Type.User, u);
+                        imf.DeleteMember(groupName, PDGroup.MemberType.User, u);
                     }
                     foreach (string u in deleteMemGroups)
                     {
-                        imf.DeleteMember(groupName, PDGroup.Type.Group, u);
+                        imf.DeleteMember(groupName, PDGroup.MemberType.Group, u);
                     }
                     // グループ削除
                     dgf.DeleteGroup(pdGroup);
@@ -369,7 +370,7 @@ namespace AD_Tool.Import
                             {
                                 adGroupMap.Add(g, new List<Member>());
                             }
-                            adGroupMap[g].Add(new Member(Member.User, adUser.userId));
+                            adGroupMap[g].Add(new Member(PDGroup.MemberType.User, adUser.userId));
                         }
                     }
                     else if (adData.IsGroup())
@@ -420,7 +421,7 @@ namespace AD_Tool.Import
                             {
                                 adGroupMap.Add(g, new List<Member>());
                             }
-                            adGroupMap[g].Add(new Member(Member.Group, adGroup.name));
+                            adGroupMap[g].Add(new Member(PDGroup.MemberType.Group, adGroup.name));
                         }
                     }
                 }
@@ -444,19 +445,19 @@ namespace AD_Tool.Import
                 foreach (KeyValuePair<string, List<Member>> adGroup in adGroupMap)
                 {
                     string groupName = adGroup.Key;
-                    IEnumerable<string> adUsers = adGroup.Value.Where((Member m) => m.IsUser).Select((Member m) => m.id);
-                    IEnumerable<string> adGroups = adGroup.Value.Where((Member m) => m.IsGroup).Select((Member m) => m.id);
+                    IEnumerable<string> adUsers = adGroup.Value.Where((Member m) => m.isUser()).Select((Member m) => m.id);
+                    IEnumerable<string> adGroups = adGroup.Value.Where((Member m) => m.isGroup()).Select((Member m) => m.id);
 
                     PDGroup pdGroup = pdGroupTable.GetGroup(groupName);
 
                     IEnumerable<string> pdUsers = pdGroup.members
-                        .Where((PDGroup.Member m) => m.type == PDGroup.Type.User)
+                        .Where((PDGroup.Member m) => m.type == PDGroup.MemberType.User)
                         .Select((PDGroup.Member m) => m.id);
                     // Only the members this sync manages are compared, so members added on the
                     // service side outside the sync are left in place.
                     pdUsers = pdUsers.Where((string u) => !excl.IsExclUser(u) && dbSyncUser.Contains(u) && !excl.isExclRole(userRoleMap[u]));
                     IEnumerable<string> pdGroups = pdGroup.members
-                        .Where((PDGroup.Member m) => m.type == PDGroup.Type.Group)
+                        .Where((PDGroup.Member m) => m.type == PDGroup.MemberType.Group)
                         .Select((PDGroup.Member m) => m.id);
                     pdGroups = pdGroups.Where((string u) => !excl.IsExclGroup(u) && dbSyncGroup.Contains(u));
 
@@ -464,20 +465,20 @@ namespace AD_Tool.Import
                     // service but not in the export are removed.
                     foreach (string u in adUsers.Except(pdUsers))
                     {
-                        imf.AddMember(groupName, PDGroup.Type.User, u);
+                        imf.AddMember(groupName, PDGroup.MemberType.User, u);
                     }
                     foreach (string g in adGroups.Except(pdGroups))
                     {
-                        imf.AddMember(groupName, PDGroup.Type.Group, g);
+                        imf.AddMember(groupName, PDGroup.MemberType.Group, g);
                     }
 
                     foreach (string u in pdUsers.Except(adUsers))
                     {
-                        imf.DeleteMember(groupName, PDGroup.Type.User, u);
+                        imf.DeleteMember(groupName, PDGroup.MemberType.User, u);
                     }
                     foreach (string g in pdGroups.Except(adGroups))
                     {
-                        imf.DeleteMember(groupName, PDGroup.Type.Group, g);
+                        imf.DeleteMember(groupName, PDGroup.MemberType.Group, g);
                     }
                 }
                 // The membership changes are sent only after all groups have been compared.
@@ -504,6 +505,13 @@ namespace AD_Tool.Import
     public class GroupDuplicatedException : Exception
     {
         public GroupDuplicatedException(string msg) : base(msg)
+        {
+        }
+    }
+
+    public class UserDuplicatedException : Exception
+    {
+        public UserDuplicatedException(string msg) : base(msg)
         {
         }
     }

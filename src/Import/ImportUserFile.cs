@@ -209,7 +209,7 @@ namespace AD_Tool.Import
                 addCount += import.Count((PDUser u) => u.proc == PDUser.Proc.Add);
                 updateCount += import.Count((PDUser u) => u.proc == PDUser.Proc.Update);
                 lockCount += import.Count((PDUser u) => u.proc == PDUser.Proc.Update && u.statusLock == PDUser.Status.Locked);
-                deleteCount += import.Count((PDUser u) => u.proc == PDUser.Proc.Del);
+                deleteCount += import.Count((PDUser u) => u.proc == PDUser.Proc.Delete);
 
                 import.Clear();
 
@@ -255,7 +255,7 @@ namespace AD_Tool.Import
                     addCount += users.Count((PDUser u) => u.proc == PDUser.Proc.Add);
                     updateCount += users.Count((PDUser u) => u.proc == PDUser.Proc.Update);
                     lockCount += users.Count((PDUser u) => u.proc == PDUser.Proc.Update && u.statusLock == PDUser.Status.Locked);
-                    deleteCount += users.Count((PDUser u) => u.proc == PDUser.Proc.Del);
+                    deleteCount += users.Count((PDUser u) => u.proc == PDUser.Proc.Delete);
 
                     importNo++;
                     Log.Warn($"{fno}行目：{import[fno - 1].ToPasswordMaskCsvString()}");

@@ -1,4 +1,3 @@
-using AD_Tool.CSV;
 using NLog;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using AD_Tool.CSV;
 using NLog;
 
 namespace AD_Tool.ExportDB.Csv.User

@@ -1,0 +1,81 @@
+using System.IO;
+using AD_Tool.Config;
+using AD_Tool.Database;
+using AD_Tool.ExportDB;
+using Xunit;
+
+namespace AD_Tool.Tests
+{
+    public class StoreTests : WorkFolder
+    {
+        [Fact]
+        public void MigratedSchemaRoundTripsUsersAndGroups()
+        {
+            DatabaseMigrations.MigrateAll();
+            var user = new PDUser { userId = "taro", mail = "taro@example.com", familyName = "山田", firstName = "太郎", dn = "CN=taro,OU=Sales,DC=example,DC=com" };
+            user.addIPAddress("10.0.0.0/8");
+            var group = new PDGroup(PDGroup.Proc.Add, "sales", "CN=sales,OU=Sales,DC=example,DC=com");
+            group.AddMember(PDGroup.MemberType.User, "taro");
+            group.AddMember(PDGroup.MemberType.Group, "tokyo");
+
+            using (var dao = new SQLiteDao())
+            {
+                var users = new UserTable(dao);
+                var groups = new GroupTable(dao);
+                users.InsertUser(user);
+                groups.InsertGroup(group);
+                users.CreateIndexDN();
+                groups.CreateIndexDN();
+
+                Assert.Equal(user, users.GetUser("taro"));
+                Assert.Equal(group, groups.GetGroup("sales"));
+                Assert.Equal(new[] { "sales" }, groups.GetGroupNameList());
+                Assert.Equal(new[] { "taro" }, users.GetSyncUser());
+            }
+            // A second start finds the schema at its latest version and leaves it.
+            DatabaseMigrations.MigrateAll();
+        }
+
+        [Fact]
+        public void ExcludedUsersAndGroupsMatchByWildcard()
+        {
+            var excl = new ExclUsersGroups();
+            excl.exclUsers.Add("admin");
+            excl.exclUsers.Add("tmp_*");
+            excl.exclGroups.Add("*-old");
+
+            Assert.True(excl.IsExclUser("admin"));
+            Assert.True(excl.IsExclUser("tmp_user1"));
+            Assert.False(excl.IsExclUser("administrator"));
+            Assert.False(excl.IsExclUser("tmp"));
+            Assert.True(excl.IsExclGroup("sales-old"));
+            Assert.False(excl.IsExclGroup("sales"));
+        }
+
+        [Fact]
+        public void SettingsFileRoundTripsWithPasswordEncrypted()
+        {
+            var config = new ConfigAll();
+            config.adServer.server = "127.0.0.1:3890";
+            config.pdServer.corpId = "corp1";
+            config.pdServer.SetPassword("s3cret!");
+            config.adFilter.AddOU("OU=Sales,DC=example,DC=com", "DC=example,DC=com");
+            config.adFilter.GetOU("OU=Sales,DC=example,DC=com").isGetting = true;
+            config.exclUsersGroups.exclUsers.Add("guest");
+            config.backupConfig.autoBackup = true;
+            config.outputDeleted = true;
+            config.Save();
+
+            Assert.DoesNotContain("s3cret!", File.ReadAllText("setting.cfg"));
+            var loaded = ConfigAll.LoadSetting();
+            Assert.Equal("127.0.0.1:3890", loaded.adServer.server);
+            Assert.Equal("corp1", loaded.pdServer.corpId);
+            Assert.Equal("s3cret!", loaded.pdServer.GetPassword());
+            Assert.True(loaded.adFilter.IsGettingOU("OU=Sales,DC=example,DC=com"));
+            Assert.Equal(new[] { "guest" }, loaded.exclUsersGroups.exclUsers);
+            Assert.True(loaded.backupConfig.autoBackup);
+            Assert.True(loaded.outputDeleted);
+            Assert.True(loaded.batchWithExport);
+        }
+    }
+}
