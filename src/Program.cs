@@ -272,7 +272,7 @@ namespace AD_Tool
             var events = Process.GetCurrentProcess();
             // Matching is by process name only, so a renamed copy of the executable is not
             // detected.
-            var processies = Process.GetProcessesByName(events.ProcessName);
+            var processies = Process.GetProcessesByName(events.ProcessName).Concat(GetMonoProcessesByName(events.ProcessName));
             var id = events.Id;
 
             foreach (var pp in processies)
@@ -301,6 +301,23 @@ namespace AD_Tool
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// Under Mono every other program's process is named after the runtime (mono-sgen), so the
+        /// program is told by its command line, as in "mono /path/AD_Tool.exe -e".
+        /// </summary>
+        private static Process[] GetMonoProcessesByName(string name)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                return new Process[0];
+            }
+            return Process.GetProcesses().Where(p =>
+            {
+                try { return File.ReadAllText("/proc/" + p.Id + "/cmdline").Split('\0').Skip(1).Take(1).Any(a => Path.GetFileName(a) == name + ".exe"); }
+                catch (IOException) { return false; }
+            }).ToArray();
         }
     }
 }

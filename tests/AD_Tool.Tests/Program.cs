@@ -1,0 +1,63 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace AD_Tool.Tests
+{
+    /// <summary>
+    /// Runs the built program as its own process, and reaches the private handlers of its forms.
+    /// </summary>
+    public static class ProgramRunner
+    {
+        public static readonly string Exe = Path.Combine(Path.GetDirectoryName(typeof(ProgramRunner).Assembly.Location), "AD_Tool.exe");
+
+        /// <summary>From a terminal (script gives it one): command-line mode. Output is Shift_JIS.</summary>
+        public static string RunInTerminal(string args)
+        {
+            using (var p = Start("script", "-qec \"mono '" + Exe + "' " + args + "\" /dev/null"))
+            {
+                var output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return output;
+            }
+        }
+
+        /// <summary>Without a terminal: the settings window opens. The caller kills it.</summary>
+        public static Process StartWindow()
+        {
+            var p = Start("setsid", "mono '" + Exe + "'");
+            var name = Path.GetFileNameWithoutExtension(Exe);
+            for (int i = 0; i < 100 && Process.GetProcessesByName(name).Length == 0; i++) Thread.Sleep(100);
+            Thread.Sleep(1500);
+            return p;
+        }
+
+        private static Process Start(string file, string args)
+        {
+            var info = new ProcessStartInfo(file, args)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardInput = true,
+                StandardOutputEncoding = Encoding.GetEncoding("shift_jis"),
+                WorkingDirectory = Environment.CurrentDirectory,
+            };
+            return Process.Start(info);
+        }
+
+        public static void Raise(object target, string handler, EventArgs e = null)
+        {
+            target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(target, new object[] { null, e ?? EventArgs.Empty });
+        }
+
+        public static T Get<T>(object target, string field)
+        {
+            return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+    }
+}
