@@ -30,9 +30,7 @@ namespace AD_Tool.Tests
         public static Process StartWindow()
         {
             var p = Start("setsid", "mono '" + Exe + "'");
-            var name = Path.GetFileNameWithoutExtension(Exe);
-            for (int i = 0; i < 100 && Process.GetProcessesByName(name).Length == 0; i++) Thread.Sleep(100);
-            Thread.Sleep(1500);
+            Thread.Sleep(3000);
             return p;
         }
 

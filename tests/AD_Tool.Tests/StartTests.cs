@@ -47,7 +47,8 @@ namespace AD_Tool.Tests
             }
             finally
             {
-                foreach (var p in Process.GetProcessesByName("AD_Tool")) p.Kill();
+                window.Kill();
+                window.WaitForExit();
                 window.Dispose();
             }
         }
