@@ -104,42 +104,48 @@ namespace AD_Tool.Tests
         [Fact]
         public void VersionInfoShowsTheAssemblyAttributes()
         {
-            // The form reads the entry assembly, so the program is started in its own domain and
-            // the form is made once its window's message loop runs.
-            var domain = AppDomain.CreateDomain("program", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(Exe) });
-            try
-            {
-                domain.DoCallBack(VersionProbe.Install);
-                domain.ExecuteAssembly(Exe);
-                var labels = (string[])domain.GetData("labels");
+            var labels = (string[])InProgram(nameof(ShowVersionInfo));
 
-                var program = Assembly.LoadFrom(Exe);
-                Assert.Equal("AD_Tool", labels[0]);
-                Assert.Equal("バージョン：" + program.GetName().Version.ToString(3), labels[1]);
-                var copyright = program.GetCustomAttribute<AssemblyCopyrightAttribute>().Copyright;
-                Assert.Equal(copyright + " " + DateTime.Now.Year, labels[2]);
-            }
-            finally
+            var program = Assembly.LoadFrom(Exe);
+            Assert.Equal("AD_Tool", labels[0]);
+            Assert.Equal("バージョン：" + program.GetName().Version.ToString(3), labels[1]);
+            var copyright = program.GetCustomAttribute<AssemblyCopyrightAttribute>().Copyright;
+            Assert.Equal(copyright + " " + DateTime.Now.Year, labels[2]);
+        }
+
+        [Fact]
+        public void BatchButtonWritesTheScriptAndTheBatch()
+        {
+            var batches = (string[])InProgram(nameof(MakeBatches));
+
+            Assert.Contains("cscript ad_export.vbs adinfo.csv", batches[0]);
+            Assert.Contains("AD_Tool.exe -e -i adinfo.csv", batches[0]);
+            Assert.Contains("AD_Tool.exe -i adinfo.csv", batches[1]);
+            Assert.Contains("Server = \"127.0.0.1:3890\"", File.ReadAllText("ad_export.vbs"));
+            Assert.Equal("corp1", ConfigAll.LoadSetting().pdServer.corpId);
+        }
+
+        public static object ShowVersionInfo(Form main)
+        {
+            using (var form = new VersionInfoForm())
             {
-                AppDomain.Unload(domain);
+                Raise(form, "VersionInfoForm_Load");
+                return new[] { "labelAppName", "labelVersion", "labelCopyright" }.Select(name => Get<Label>(form, name).Text).ToArray();
             }
         }
 
-        public static class VersionProbe
+        public static object MakeBatches(Form main)
         {
-            public static void Install() => Application.Idle += Show;
-
-            private static void Show(object sender, EventArgs e)
-            {
-                Application.Idle -= Show;
-                using (var form = new VersionInfoForm())
-                {
-                    Raise(form, "VersionInfoForm_Load");
-                    AppDomain.CurrentDomain.SetData("labels", new[] { "labelAppName", "labelVersion", "labelCopyright" }
-                        .Select(name => Get<Label>(form, name).Text).ToArray());
-                }
-                foreach (var open in Application.OpenForms.Cast<Form>().ToList()) open.Close();
-            }
+            Get<TextBox>(main, "textADServer").Text = "127.0.0.1:3890";
+            Get<TextBox>(main, "textBaseDN").Text = "DC=example,DC=com";
+            Get<TextBox>(main, "textCorpId").Text = "corp1";
+            Get<TextBox>(main, "textUserId").Text = "admin";
+            Get<TextBox>(main, "textPassword").Text = "pass";
+            Raise(main, "btnOK_Click");
+            var withExport = File.ReadAllText("ad_sync.bat");
+            Get<CheckBox>(main, "checkDBSyncBatch").Checked = false;
+            Raise(main, "btnOK_Click");
+            return new[] { withExport, File.ReadAllText("ad_sync.bat") };
         }
     }
 }

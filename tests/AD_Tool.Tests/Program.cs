@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -45,6 +46,47 @@ namespace AD_Tool.Tests
                 WorkingDirectory = Environment.CurrentDirectory,
             };
             return Process.Start(info);
+        }
+
+        /// <summary>
+        /// Starts the program in its own domain, so that it is the entry assembly, and once its
+        /// window is up runs the FormTests method named job on it there; message boxes are closed.
+        /// </summary>
+        public static object InProgram(string job)
+        {
+            var domain = AppDomain.CreateDomain("program", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(Exe) });
+            try
+            {
+                domain.SetData("job", job);
+                domain.DoCallBack(ProgramJob.Install);
+                domain.ExecuteAssembly(Exe);
+                return domain.GetData("result");
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static class ProgramJob
+        {
+            public static void Install() => Application.Idle += Run;
+
+            private static void Run(object sender, EventArgs e)
+            {
+                Application.Idle -= Run;
+                Application.Idle += CloseMessages;
+                var main = Application.OpenForms[0];
+                var job = typeof(FormTests).GetMethod((string)AppDomain.CurrentDomain.GetData("job"));
+                AppDomain.CurrentDomain.SetData("result", job.Invoke(null, new object[] { main }));
+                Application.Idle -= CloseMessages;
+                main.Close();
+            }
+
+            private static void CloseMessages(object sender, EventArgs e)
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) box.Close();
+            }
         }
 
         public static void Raise(object target, string handler, EventArgs e = null)
