@@ -83,10 +83,12 @@ namespace AD_Tool.Tests
                 main.Close();
             }
 
-            private static void CloseMessages(object sender, EventArgs e)
-            {
-                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) box.Close();
-            }
+        }
+
+        /// <summary>Closes the message boxes a form shows (an Application.Idle or timer handler).</summary>
+        public static void CloseMessages(object sender, EventArgs e)
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) box.Close();
         }
 
         public static void Raise(object target, string handler, EventArgs e = null)
