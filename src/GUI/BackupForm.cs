@@ -45,6 +45,7 @@ namespace AD_Tool.GUI
         {
             radioDrive.Checked = backupConfig.backupType == 0;
             radioPD.Checked = backupConfig.backupType == 1;
+            radioDrive_CheckedChanged(sender, e);
             textBackupPath.Text = backupConfig.backupPath;
             checkAutoBackup.Checked = backupConfig.autoBackup;
             UpdateRestoreList();
