@@ -270,8 +270,8 @@ namespace AD_Tool
         private static bool CheckProcess()
         {
             var events = Process.GetCurrentProcess();
-            // Matching is by process name only, so a renamed copy of the executable is not
-            // detected.
+            // Matching is by process name (under Mono, by the exe named on the command line), so a
+            // renamed copy of the executable is not detected.
             var processies = Process.GetProcessesByName(events.ProcessName).Concat(GetMonoProcessesByName(events.ProcessName));
             var id = events.Id;
 
@@ -315,7 +315,7 @@ namespace AD_Tool
             }
             return Process.GetProcesses().Where(p =>
             {
-                try { return File.ReadAllText("/proc/" + p.Id + "/cmdline").Split('\0').Skip(1).Take(1).Any(a => Path.GetFileName(a) == name + ".exe"); }
+                try { return Path.GetFileName(File.ReadAllText("/proc/" + p.Id + "/cmdline").Split('\0').ElementAtOrDefault(1)) == name + ".exe"; }
                 catch (IOException) { return false; }
             }).ToArray();
         }

@@ -141,7 +141,7 @@ namespace AD_Tool.GUI
 
         private void worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            progress.Value = Math.Max(0, Math.Min(100, e.ProgressPercentage));
+            progress.Value = e.ProgressPercentage;
         }
 
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

@@ -167,7 +167,7 @@ namespace PDServerStub
             try
             {
                 var api = context.Request.Url.AbsolutePath.Substring("/api/".Length);
-                var form = ReadForm(context.Request, api);
+                var form = ReadForm(context.Request);
                 lock (state)
                 {
                     reply = Answer(api, form, context);
@@ -189,7 +189,7 @@ namespace PDServerStub
             context.Response.Close();
         }
 
-        static NameValueCollection ReadForm(HttpListenerRequest request, string api)
+        static NameValueCollection ReadForm(HttpListenerRequest request)
         {
             var form = new NameValueCollection(request.QueryString);
             if (request.ContentType != null && request.ContentType.StartsWith("application/x-www-form-urlencoded"))
@@ -388,12 +388,10 @@ namespace PDServerStub
                 var reason = CheckUser(rows[i], target);
                 if (reason != null) return ImportFailure(i + 1, forConfirm ? 0 : i, reason);
                 ApplyUser(rows[i], target);
-                if (!forConfirm) progress[token] = i + 1;
             }
             if (forConfirm)
             {
                 token = Guid.NewGuid().ToString("N");
-                progress[token] = 0;
                 return Result(new { resultOfImport = true, token });
             }
             progress[token] = rows.Count;
@@ -403,13 +401,12 @@ namespace PDServerStub
         /// <summary>Group and member rows, applied in order up to the first bad one.</summary>
         JObject ImportGroups(List<string[]> rows, string token)
         {
-            progress[token] = 0;
             for (int i = 0; i < rows.Count; i++)
             {
                 var reason = ApplyGroupRow(rows[i]);
                 if (reason != null) return ImportFailure(i + 1, i, reason);
-                progress[token] = i + 1;
             }
+            progress[token] = rows.Count;
             return Result(new { resultOfImport = true });
         }
 
