@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using AD_Tool.Backup;
 using AD_Tool.Common;
@@ -92,33 +91,14 @@ namespace AD_Tool.Tests
             Assert.False(Directory.Exists(Global.RESTORE_TEMP_FOLDER));
         }
 
-        /// <summary>Raises a button's handler and pumps messages until its work ends, pressing 中断 once progress reaches cancelAt.</summary>
+        /// <summary>Clicks a button whose work runs on the form's worker, pressing 中断 once progress reaches cancelAt.</summary>
         private static void Click(BackupForm form, string handler, int cancelAt = -1)
         {
-            var worker = Get<BackgroundWorker>(form, "worker");
-            var done = false;
-            RunWorkerCompletedEventHandler completed = (s, e) => done = true;
-            worker.RunWorkerCompleted += completed;
-            var closer = new System.Windows.Forms.Timer { Interval = 50 };
-            closer.Tick += CloseMessages;
-            closer.Start();
-            try
+            RunWorker(form, "worker", handler, () =>
             {
-                Raise(form, handler);
-                for (int i = 0; i < 600 && !done; i++)
-                {
-                    Application.DoEvents();
-                    if (cancelAt >= 0 && Get<ProgressBar>(form, "progress").Value >= cancelAt && !worker.CancellationPending)
-                        Raise(form, "btnStop_Click");
-                    Thread.Sleep(10);
-                }
-                for (int i = 0; i < 10; i++) Application.DoEvents();
-            }
-            finally
-            {
-                worker.RunWorkerCompleted -= completed;
-                closer.Dispose();
-            }
+                if (cancelAt >= 0 && Get<ProgressBar>(form, "progress").Value >= cancelAt && !Get<BackgroundWorker>(form, "worker").CancellationPending)
+                    Raise(form, "btnStop_Click");
+            });
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using AD_Tool.Config;
 using AD_Tool.GUI;
@@ -51,7 +49,7 @@ namespace AD_Tool.Tests
         {
             using (var dialog = new GettingOUDialog(new ADServer { server = Server, baseDN = Root }, new ADFilter()))
             {
-                Run(dialog, "workerLdapOU", "GettingOUDialog_Load");
+                RunWorker(dialog, "workerLdapOU", "GettingOUDialog_Load");
 
                 Assert.Equal(DialogResult.OK, dialog.DialogResult);
                 Assert.Equal(Root, dialog.treeNode.Tag);
@@ -91,7 +89,7 @@ namespace AD_Tool.Tests
         {
             using (var dialog = new GettingOUDialog(new ADServer { server = "127.0.0.1:1", baseDN = Root }, new ADFilter()))
             {
-                Run(dialog, "workerLdapOU", "GettingOUDialog_Load");
+                RunWorker(dialog, "workerLdapOU", "GettingOUDialog_Load");
                 Assert.NotEqual(DialogResult.OK, dialog.DialogResult);
                 Assert.StartsWith("AD情報の取得に失敗：LDAP://127.0.0.1:1/", dialog.error.Message);
             }
@@ -134,21 +132,9 @@ namespace AD_Tool.Tests
         {
             using (var dialog = new GettingGroupDialog(Server, ou, ldapFilter, isSync))
             {
-                Run(dialog, "workerLdapGroup", "GettingGroupDialog_Load");
+                RunWorker(dialog, "workerLdapGroup", "GettingGroupDialog_Load");
                 Assert.Null(dialog.error);
                 return dialog.groupList.OrderBy(g => g).ToList();
-            }
-        }
-
-        private static void Run(Form dialog, string worker, string load)
-        {
-            var done = false;
-            Get<BackgroundWorker>(dialog, worker).RunWorkerCompleted += (s, e) => done = true;
-            Raise(dialog, load);
-            for (int i = 0; i < 600 && !done; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
             }
         }
     }

@@ -1,7 +1,5 @@
 using System;
-using System.ComponentModel;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using AD_Tool.API;
 using AD_Tool.Database;
@@ -87,14 +85,7 @@ namespace AD_Tool.Tests
         {
             using (var form = new ExportSyncForm(Config))
             {
-                var done = false;
-                Get<BackgroundWorker>(form, "workerSync").RunWorkerCompleted += (s, e) => done = true;
-                Raise(form, "ExportSyncForm_Load");
-                for (int i = 0; i < 600 && !done; i++)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(50);
-                }
+                RunWorker(form, "workerSync", "ExportSyncForm_Load");
                 error = form.error;
                 return form.DialogResult;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -6,6 +7,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 
 namespace AD_Tool.Tests
 {
@@ -83,6 +85,37 @@ namespace AD_Tool.Tests
                 main.Close();
             }
 
+        }
+
+        /// <summary>
+        /// Raises the handler that starts a form's BackgroundWorker and pumps messages until the
+        /// work ends, closing the message boxes it shows; whilePumping runs after each pump.
+        /// </summary>
+        public static void RunWorker(Form form, string worker, string handler, Action whilePumping = null)
+        {
+            var background = Get<BackgroundWorker>(form, worker);
+            var done = false;
+            RunWorkerCompletedEventHandler completed = (s, e) => done = true;
+            background.RunWorkerCompleted += completed;
+            var closer = new Timer { Interval = 50 };
+            closer.Tick += CloseMessages;
+            closer.Start();
+            try
+            {
+                Raise(form, handler);
+                for (int i = 0; i < 1500 && !done; i++)
+                {
+                    Application.DoEvents();
+                    whilePumping?.Invoke();
+                    Thread.Sleep(20);
+                }
+                for (int i = 0; i < 10; i++) Application.DoEvents();
+            }
+            finally
+            {
+                background.RunWorkerCompleted -= completed;
+                closer.Dispose();
+            }
         }
 
         /// <summary>Closes the message boxes a form shows (an Application.Idle or timer handler).</summary>
