@@ -62,9 +62,8 @@ namespace AD_Tool.AD_Util
             var val = fields[attrIndexMap[attrName]];
             val = StringUtil.UnEscapeCSV(val);
 
-            // The comparison is case-sensitive, so "memberOf" (as callers pass it) does not match
-            // and gets the extra directory unescaping, while a lowercase "memberof" key skips it.
-            if (attrName == "member" || attrName == "memberof")
+            // member and memberOf keep their directory escapes for SplitMembers.
+            if (attrName == "member" || attrName == "memberOf")
                 return val;
             else
                 return StringUtil.UnEscapeADData(val);
@@ -196,10 +195,8 @@ namespace AD_Tool.AD_Util
                     string[] fields = null;
                     try
                     {
-                        fields = parser.ReadFields();
-                        // The increment runs only after a successful read, so the error message
-                        // shows the last good row rather than the failing one.
                         row++;
+                        fields = parser.ReadFields();
                     }
                     catch (MalformedLineException e)
                     {
@@ -256,8 +253,8 @@ namespace AD_Tool.AD_Util
                     string[] fields = null;
                     try
                     {
-                        fields = parser.ReadFields();
                         row++;
+                        fields = parser.ReadFields();
                     }
                     catch (MalformedLineException e)
                     {

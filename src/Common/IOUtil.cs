@@ -55,9 +55,8 @@ namespace AD_Tool.Common
         /// </summary>
         public static void MoveToImportDataDir(string fileName)
         {
-            // File.Move throws if a file with the same stamped name already exists, for example
-            // when the same name is moved twice in one run.
-            File.Move(fileName, GetImportDataFilePath(fileName));
+            new Import.ImportArchiver().Archive(fileName);
+            File.Delete(fileName);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace AD_Tool.Common
                     // because at this point it is being read as a key.
                     if (options.ContainsKey(arg))
                     {
-                        throw new Exception("コマンドが重複しています。:" + optkey);
+                        throw new Exception("コマンドが重複しています。:" + arg);
                     }
                     else
                     {
@@ -169,11 +169,11 @@ namespace AD_Tool.Common
         /// </summary>
         public static System.Text.RegularExpressions.Regex GetWildCardMatch(this string wildcard)
         {
-            // Everything is escaped first so that only "*" acts as a wildcard. The regex is not
-            // anchored, so "a*b" becomes "a.*?b" and also matches inside a longer string.
+            // Everything is escaped first so that only "*" (any run) and "?" (one character) act
+            // as wildcards. The regex is anchored, so "a*b" becomes "^a.*?b$" and matches whole.
             wildcard = System.Text.RegularExpressions.Regex.Escape(wildcard);
-            wildcard = wildcard.Replace(@"\*", ".*?");
-            return new System.Text.RegularExpressions.Regex(wildcard);
+            wildcard = wildcard.Replace(@"\*", ".*?").Replace(@"\?", ".");
+            return new System.Text.RegularExpressions.Regex("^" + wildcard + "$");
         }
     }
 

@@ -52,8 +52,7 @@ namespace AD_Tool.ExportDB
                 }
                 catch (MalformedLineException mlex)
                 {
-                    // The header is reported as row 0, and row counts data rows from 1.
-                    Log.Error(String.Format( "{0}行目の読み込みエラー：{1}", 0, mlex.Message));
+                    Log.Error(String.Format( "{0}行目の読み込みエラー：{1}", 1, mlex.Message));
                     throw new Exception("エクスポートCSV読み込みエラー、有効なCSVファイルではありません。：" + csvPath);
                 }
 
@@ -64,8 +63,8 @@ namespace AD_Tool.ExportDB
                     String[] fields = null;
                     try
                     {
-                        fields = parser.ReadFields();
                         ++row;
+                        fields = parser.ReadFields();
                     }
                     catch (MalformedLineException mlex)
                     {

@@ -51,7 +51,7 @@ namespace AD_Tool.ExportDB
                 }
                 catch (MalformedLineException mlex)
                 {
-                    Log.Error(String.Format( "{0}行目の読み込みエラー：{1}", 0, mlex.Message));
+                    Log.Error(String.Format( "{0}行目の読み込みエラー：{1}", 1, mlex.Message));
                     throw new Exception("エクスポートCSV読み込みエラー、有効なCSVファイルではありません。：" + csvPath);
                 }
 
@@ -61,8 +61,8 @@ namespace AD_Tool.ExportDB
                     String[] fields = null;
                     try
                     {
-                        fields = parser.ReadFields();
                         ++row;
+                        fields = parser.ReadFields();
                     }
                     catch (MalformedLineException mlex)
                     {

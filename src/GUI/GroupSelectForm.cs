@@ -86,7 +86,7 @@ namespace AD_Tool.GUI
             if (text == "")
                 return groupList;
             // With a search term, FindAll returns a new list that keeps groupList order.
-            Regex reg = StringUtil.GetWildCardMatch(text);
+            Regex reg = StringUtil.GetWildCardMatch("*" + text + "*");
             return groupList.FindAll((group) => reg.IsMatch(group));
         }
 

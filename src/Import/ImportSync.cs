@@ -103,13 +103,13 @@ namespace AD_Tool.Import
                         {
                             // 新規ユーザ追加
                             string ou = adFilter.GetOUFromDN(adUser.dn);
-                            // If the OU at level 1 is marked isSync, the default user policy is
-                            // used instead of the policy looked up from the DN.
+                            // If the OU at level 1 is marked isSync, its policy is used instead
+                            // of the policy looked up from the DN.
                             OUFilter ouFilterMatched = adFilter.GetUpperOUByLevel(ou, 1);
                             UserPolicy userPolicy;
                             if (ouFilterMatched != null && ouFilterMatched.isSync)
                             {
-                                userPolicy = adFilter.defaultUserPolicy;
+                                userPolicy = adFilter.GetUserPolicy(ouFilterMatched.dn);
                             }
                             else
                             {

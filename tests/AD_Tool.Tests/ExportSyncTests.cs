@@ -1,7 +1,10 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using AD_Tool.API;
+using AD_Tool.Common;
+using AD_Tool.Config;
 using AD_Tool.Database;
 using AD_Tool.ExportDB;
 using AD_Tool.GUI;
@@ -79,6 +82,22 @@ namespace AD_Tool.Tests
             Config.pdServer.SetPassword("wrong");
             Assert.Equal(DialogResult.Abort, RunSyncForm(out var error));
             Assert.StartsWith("E010", error.Message);
+        }
+
+        [Fact]
+        public void SyncWindowTwiceKeepsBothExportsUnderImportData()
+        {
+            File.WriteAllText("option.cfg", "{\"importdata\":\"save\"}");
+            Global.systemOption = SystemOption.Load();
+            // IOUtil makes the day folder once a process, in the folder where it is first used.
+            Directory.CreateDirectory(Path.Combine("importdata", DateTime.Now.ToString("yyyyMMdd")));
+
+            Assert.Equal(DialogResult.OK, RunSyncForm(out _));
+            Assert.Equal(DialogResult.OK, RunSyncForm(out _));
+
+            Assert.Equal(2, Directory.GetFiles("importdata", "export_user_*.csv", SearchOption.AllDirectories).Length);
+            Assert.Equal(2, Directory.GetFiles("importdata", "export_group_*.csv", SearchOption.AllDirectories).Length);
+            Assert.False(File.Exists("export_user.csv"));
         }
 
         private DialogResult RunSyncForm(out Exception error)

@@ -80,6 +80,32 @@ namespace AD_Tool.Tests
         }
 
         [Fact]
+        public void NewUserUnderASyncSubtreeOUGetsThatOUsPolicy()
+        {
+            Config.adFilter.AddOU("DC=example,DC=com", null);
+            Config.adFilter.AddOU("OU=Sales,DC=example,DC=com", "DC=example,DC=com");
+            Config.adFilter.GetOU("OU=Sales,DC=example,DC=com").isSync = true;
+            Config.adFilter.GetOU("OU=Sales,DC=example,DC=com").userPolicy = new UserPolicy { capacity = "500" };
+            WriteADInfo(User("taro", "taro@example.com"));
+            ExportSync.SyncExportDB(Config.pdServer);
+
+            ImportSync.Import(Config, "adinfo.csv");
+
+            Assert.Equal("500", Server.GetUser("taro")[13]);
+        }
+
+        [Fact]
+        public void MembershipOfAGroupWithAnEscapedSeparatorIsKept()
+        {
+            WriteADInfo(User("taro", "taro@example.com", memberOf: @"CN=a\;b,OU=Sales,DC=example,DC=com"), Group(@"a\;b"));
+            ExportSync.SyncExportDB(Config.pdServer);
+
+            ImportSync.Import(Config, "adinfo.csv");
+
+            Assert.Equal("taro", Server.GetMembers("a;b.Sales").Single()[1]);
+        }
+
+        [Fact]
         public void TestModeSendsNothingAndRemovesItsDatabase()
         {
             ExportSync.SyncExportDB(Config.pdServer);

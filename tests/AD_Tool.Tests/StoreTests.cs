@@ -42,13 +42,18 @@ namespace AD_Tool.Tests
             var excl = new ExclUsersGroups();
             excl.exclUsers.Add("admin");
             excl.exclUsers.Add("tmp_*");
+            excl.exclUsers.Add("user?");
             excl.exclGroups.Add("*-old");
 
             Assert.True(excl.IsExclUser("admin"));
             Assert.True(excl.IsExclUser("tmp_user1"));
             Assert.False(excl.IsExclUser("administrator"));
             Assert.False(excl.IsExclUser("tmp"));
+            Assert.False(excl.IsExclUser("my_tmp_user"));
+            Assert.True(excl.IsExclUser("user1"));
+            Assert.False(excl.IsExclUser("user12"));
             Assert.True(excl.IsExclGroup("sales-old"));
+            Assert.False(excl.IsExclGroup("sales-older"));
             Assert.False(excl.IsExclGroup("sales"));
         }
 
