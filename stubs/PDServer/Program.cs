@@ -142,8 +142,6 @@ namespace PDServerStub
             lock (state) sessions.Clear();
         }
 
-        public IEnumerable<string> UserIds { get { lock (state) return users.Keys.ToList(); } }
-
         public string[] GetUser(string userId) { lock (state) return users.TryGetValue(userId, out var u) ? (string[])u.Clone() : null; }
 
         public IEnumerable<string[]> GetMembers(string group) { lock (state) return groups.TryGetValue(group, out var g) ? g.members.ToList() : null; }
@@ -361,7 +359,6 @@ namespace PDServerStub
                     if (row[Mail] == "") return "メールアドレスがありません。";
                     return current.ContainsKey(row[UserId]) ? "既に存在するユーザです。：" + row[UserId] : null;
                 case "12":
-                case "13":
                     return current.ContainsKey(row[UserId]) ? null : "存在しないユーザです。：" + row[UserId];
             }
             return "不明な処理区分です。：" + row[0];
@@ -369,11 +366,6 @@ namespace PDServerStub
 
         static void ApplyUser(string[] row, Dictionary<string, string[]> current)
         {
-            if (row[0] == "13")
-            {
-                current.Remove(row[UserId]);
-                return;
-            }
             var stored = (string[])row.Clone();
             if (row[0] == "12" && row[Password] == "") stored[Password] = current[row[UserId]][Password];
             current[row[UserId]] = stored;
@@ -420,11 +412,6 @@ namespace PDServerStub
                 case "11":
                     if (group != null) return "既に存在するグループです。：" + row[1];
                     groups[row[1]] = new Group { memo = row[2], publish = row[3] == "" ? "0" : row[3] };
-                    return null;
-                case "13":
-                    if (group == null) return "存在しないグループです。：" + row[1];
-                    groups.Remove(row[1]);
-                    foreach (var g in groups.Values) g.members.RemoveAll(m => m[0] == "10" && m[1] == row[1]);
                     return null;
                 case "21":
                     if (group == null) return "存在しないグループです。：" + row[1];

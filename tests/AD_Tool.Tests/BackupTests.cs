@@ -38,11 +38,13 @@ namespace AD_Tool.Tests
 
                 File.WriteAllText("option.cfg", "{}");
                 File.WriteAllText("setting.cfg", "{}");
+                File.Delete(Global.ORG_DB_NAME);
                 list.SetItemChecked(list.Items.Cast<string>().ToList().FindIndex(i => i.StartsWith(Global.ORG_DB_NAME)), false);
                 Click(form, "btnRestore_Click");
 
                 Assert.Equal(option, File.ReadAllText("option.cfg"));
                 Assert.Equal(setting, File.ReadAllText("setting.cfg"));
+                Assert.False(File.Exists(Global.ORG_DB_NAME));
                 Assert.False(Directory.Exists(Global.RESTORE_TEMP_FOLDER));
                 Raise(form, "btnOK_Click");
             }

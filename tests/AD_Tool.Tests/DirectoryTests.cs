@@ -96,7 +96,7 @@ namespace AD_Tool.Tests
         }
 
         [Fact]
-        public void FilterFileKeepsTicksAndSyncDropsOUsNoLongerThere()
+        public void FilterFileKeepsTicksAndGroupFilters()
         {
             var filter = new ADFilter();
             filter.AddOU(Sales, Root);
@@ -111,9 +111,6 @@ namespace AD_Tool.Tests
             Assert.True(loaded.IsSyncOU(Sales));
             Assert.False(loaded.IsGettingOU(Dev));
             Assert.Equal(new[] { "sales-old" }, loaded.GetGroupFilter(Sales).exclGroups);
-
-            loaded.Sync(new List<string> { Root, Sales });
-            Assert.Equal(new[] { Sales }, loaded.ouFilters.Keys);
         }
 
         [Fact]

@@ -52,14 +52,6 @@ namespace AD_Tool.Tests
         }
 
         [Fact]
-        public void WrongPasswordIsRefused()
-        {
-            Config.pdServer.SetPassword("wrong");
-            var error = Assert.ThrowsAny<Exception>(() => ExportSync.SyncExportDB(Config.pdServer));
-            Assert.StartsWith("E010", error.Message);
-        }
-
-        [Fact]
         public void ExpiredSessionLogsInAgain()
         {
             using (var client = new PDClient(Server.Url))

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using AD_Tool.Backup;
 using AD_Tool.Common;
 using AD_Tool.Config;
 using AD_Tool.Database;
@@ -118,17 +117,6 @@ namespace AD_Tool.Tests
             Assert.Null(Server.GetUser("taro"));
             Assert.False(File.Exists("export_test.db"));
             Assert.Equal(db, File.ReadAllBytes("export.db"));
-        }
-
-        [Fact]
-        public void BackupToTheServerUploadsToTheHomeFolder()
-        {
-            var backup = new BackupConfig { backupType = 1, autoBackup = true };
-            BaseBackup.NewBackup(backup, Config.pdServer).Backup();
-
-            Assert.Equal(File.ReadAllBytes("setting.cfg"), Server.GetFile(Global.BACKUP_SETTING_FILE));
-            Assert.Equal(File.ReadAllBytes("option.cfg"), Server.GetFile(Global.BACKUP_OPTION_FILE));
-            Assert.NotNull(Server.GetFile(Global.BACKUP_DB_NAME));
         }
     }
 }

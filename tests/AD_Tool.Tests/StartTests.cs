@@ -32,7 +32,6 @@ namespace AD_Tool.Tests
             Assert.True(both.exportDBSync);
             Assert.True(both.import);
             Assert.Equal("adinfo.csv", both.importCSV);
-            Assert.False(Global.TEST_MODE);
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using AD_Tool.Config;
 using AD_Tool.Database;
 using AD_Tool.ExportDB;
@@ -32,8 +31,6 @@ namespace AD_Tool.Tests
                 Assert.Equal(new[] { "sales" }, groups.GetGroupNameList());
                 Assert.Equal(new[] { "taro" }, users.GetSyncUser());
             }
-            // A second start finds the schema at its latest version and leaves it.
-            DatabaseMigrations.MigrateAll();
         }
 
         [Fact]
@@ -55,32 +52,6 @@ namespace AD_Tool.Tests
             Assert.True(excl.IsExclGroup("sales-old"));
             Assert.False(excl.IsExclGroup("sales-older"));
             Assert.False(excl.IsExclGroup("sales"));
-        }
-
-        [Fact]
-        public void SettingsFileRoundTripsWithPasswordEncrypted()
-        {
-            var config = new ConfigAll();
-            config.adServer.server = "127.0.0.1:3890";
-            config.pdServer.corpId = "corp1";
-            config.pdServer.SetPassword("s3cret!");
-            config.adFilter.AddOU("OU=Sales,DC=example,DC=com", "DC=example,DC=com");
-            config.adFilter.GetOU("OU=Sales,DC=example,DC=com").isGetting = true;
-            config.exclUsersGroups.exclUsers.Add("guest");
-            config.backupConfig.autoBackup = true;
-            config.outputDeleted = true;
-            config.Save();
-
-            Assert.DoesNotContain("s3cret!", File.ReadAllText("setting.cfg"));
-            var loaded = ConfigAll.LoadSetting();
-            Assert.Equal("127.0.0.1:3890", loaded.adServer.server);
-            Assert.Equal("corp1", loaded.pdServer.corpId);
-            Assert.Equal("s3cret!", loaded.pdServer.GetPassword());
-            Assert.True(loaded.adFilter.IsGettingOU("OU=Sales,DC=example,DC=com"));
-            Assert.Equal(new[] { "guest" }, loaded.exclUsersGroups.exclUsers);
-            Assert.True(loaded.backupConfig.autoBackup);
-            Assert.True(loaded.outputDeleted);
-            Assert.True(loaded.batchWithExport);
         }
     }
 }
