@@ -56,18 +56,13 @@ namespace AD_Tool.Tests
         /// </summary>
         public static object InProgram(string job)
         {
+            // The domain is left loaded: after Mono unloads it, the first NLog logger made in this
+            // domain crashes the test process.
             var domain = AppDomain.CreateDomain("program", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(Exe) });
-            try
-            {
-                domain.SetData("job", job);
-                domain.DoCallBack(ProgramJob.Install);
-                domain.ExecuteAssembly(Exe);
-                return domain.GetData("result");
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            domain.SetData("job", job);
+            domain.DoCallBack(ProgramJob.Install);
+            domain.ExecuteAssembly(Exe);
+            return domain.GetData("result");
         }
 
         private static class ProgramJob
