@@ -82,7 +82,7 @@ namespace AD_Tool.Tests
             File.WriteAllText("option.cfg", "{\"importdata\":\"save\"}");
             Global.systemOption = SystemOption.Load();
             // IOUtil makes the day folder once a process, in the folder where it is first used.
-            Directory.CreateDirectory(Path.Combine("importdata", DateTime.Now.ToString("yyyyMMdd")));
+            Directory.CreateDirectory(Path.GetDirectoryName(IOUtil.GetImportDataFilePath(Global.EXPORT_USER_CSV)));
 
             Assert.Equal(DialogResult.OK, RunSyncForm(out _));
             Assert.Equal(DialogResult.OK, RunSyncForm(out _));
