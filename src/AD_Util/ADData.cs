@@ -78,13 +78,13 @@ namespace AD_Tool.AD_Util
         /// <returns></returns>
         public string GetDNColumn(string[] fields)
         {
-            // A non-empty "DN" column wins over "distinguishedName"; both lookups use exact,
+            // A non-empty "distinguishedName" column wins over "DN"; both lookups use exact,
             // case-sensitive header names.
-            var val = GetMappedColumnValue(fields, "DN");
+            var val = GetMappedColumnValue(fields, "distinguishedName");
             if (val != "")
                 return val;
 
-            val = GetMappedColumnValue(fields, "distinguishedName");
+            val = GetMappedColumnValue(fields, "DN");
             return val;
         }
 
@@ -302,7 +302,7 @@ namespace AD_Tool.AD_Util
             this.lineNo = lineNo;
             this.attrIndexMap = attrIndexMap;
 
-            // dn must be at least 3 characters long, or GetGroupName throws.
+            // A dn shorter than 3 characters gives an empty name, which IsValid reports.
             dn = GetDNColumn(fields);
             name = GetGroupName(dn);
             memberOf = StringUtil.SplitMembers(GetMappedColumnValue(fields, "memberOf"));
@@ -326,7 +326,7 @@ namespace AD_Tool.AD_Util
         public string GetGroupName(string dn)
         {
             string tmp = dn;
-            tmp = tmp.Substring(3);// remove CN=
+            tmp = tmp.Length < 3 ? "" : tmp.Substring(3);// remove CN=
 
             int i = tmp.IndexOf(",DC=");
             if (i >= 0)

@@ -75,7 +75,7 @@ namespace AD_Tool.AD_Util
             string cols_vbs = string.Join(",", cols.Select(attr => string.Format("\"{0}\"", attr)));
 
             // Skip(1) relies on distinguishedName being first, so the CSV header names that column
-            // "DN", which ADData.GetDNColumn reads first.
+            // "DN", which ADData.GetDNColumn reads when there is no distinguishedName column.
             cols = (new string[] { "DN" }).Union(cols.Skip(1));
             string cols_csv = string.Join(",", cols.Select(attr => string.Format("\"{0}\"", attr)));
 
@@ -102,7 +102,7 @@ namespace AD_Tool.AD_Util
 
                 var ldapCondStr = ldapCond;
                 if (userFilter.isExcludeDisable)
-                    ldapCondStr = string.Format("&({0})({1})", ldapCondStr, "(!userAccountControl:1.2.840.113556.1.4.803:=2)");
+                    ldapCondStr = string.Format("&({0})({1})", ldapCondStr, "!userAccountControl:1.2.840.113556.1.4.803:=2");
                 var ldapFilter = string.Format("&({0})({1})", userFilter.GetLdapFilter(), ldapCondStr);
 
                 var excludeGroups = groupFilter.exclGroups

@@ -88,7 +88,7 @@ namespace AD_Tool.Common
         public static string[] tokens = { "\\\\", "\\\"", "\\#", "\\=", "\\+", "\\>", "\\<", "\\,", "\\;", "\\^" };
         // エスケーブ→文字変換
         public static Dictionary<string, string> tokenMap = new Dictionary<string, string>() {
-            { "\\\"", "\"" }, { "\\\\", "\\" }, { "\\#", "#" }, { "\\=", "=" }, { "\\+", "+" }, { "\\>", ">" }, { "\\<", "<" }, { "\\,", "," }, { "\\;", ";" }, {"\\^", "^" }
+            { "\\\"", "\"" }, { "\\#", "#" }, { "\\=", "=" }, { "\\+", "+" }, { "\\>", ">" }, { "\\<", "<" }, { "\\,", "," }, { "\\;", ";" }, {"\\^", "^" }, { "\\\\", "\\" }
         };
 
         public static string UnEscapeCSV(string text)
@@ -155,8 +155,8 @@ namespace AD_Tool.Common
         public static string UnEscapeADData(string text)
         {
             string temp = text;
-            // Each mapping is applied in turn over the whole string, so the result depends on the
-            // dictionary's enumeration order.
+            // Each mapping is applied in turn over the whole string, in the dictionary's order.
+            // The escaped backslash comes last, so a backslash it yields starts no other escape.
             foreach (var map in tokenMap)
             {
                 temp = temp.Replace(map.Key, map.Value);

@@ -70,9 +70,9 @@ namespace AD_Tool.Config
             exclUsersGroups = new ExclUsersGroups(json.exclUsersGroups);
 
             // Calling a member as a method on a DynamicJson object tests whether the key exists,
-            // so a file without this key keeps the default false.
+            // so a file without one of these keys keeps its default.
             if (json.outputDeleted()) { outputDeleted = json.outputDeleted; }
-            batchWithExport = json.batchWithExport;
+            if (json.batchWithExport()) { batchWithExport = json.batchWithExport; }
 
             // Files without a backup section keep the default BackupConfig.
             if (json.backupConfig()) { backupConfig = new BackupConfig(json.backupConfig); }
@@ -131,7 +131,7 @@ namespace AD_Tool.Config
 
             var logger = NLog.LogManager.GetCurrentClassLogger();
 
-            using (var reader = new StreamReader("setting.cfg"))
+            using (var reader = new StreamReader("setting.cfg", Encoding.GetEncoding("Shift_JIS")))
             {
                 string text = reader.ReadToEnd();
                 try

@@ -184,6 +184,8 @@ namespace AD_Tool.Import
                         }
                     }
                 }
+                // An ID that another entry brought in stays in the membership pass.
+                exclADUsers.ExceptWith(sourceADUsers);
 
                 // Poudre に存在し、AD に存在しないユーザ削除（ロック）
                 TimeCounter tc1 = new TimeCounter();

@@ -33,6 +33,7 @@ namespace AD_Tool.Tests
             Assert.Single(script.Split('\n').Where(l => l.StartsWith("Call SafeGetOUSubDir(Cmd, Server, \"" + Sales + "\"")));
             Assert.Single(script.Split('\n').Where(l => l.StartsWith("Call SafeGetOU(Cmd, Server, \"" + Dev + "\"")));
             Assert.DoesNotContain(Tokyo + "\"", script);
+            Assert.Contains(")(!userAccountControl:1.2.840.113556.1.4.803:=2))\", False", script);
             Assert.DoesNotMatch(@"\{\d\}", script);
 
         }

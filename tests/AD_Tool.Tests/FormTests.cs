@@ -50,6 +50,18 @@ namespace AD_Tool.Tests
         }
 
         [Fact]
+        public void OldShiftJisSettingsFileKeepsItsTextAndDefaults()
+        {
+            File.WriteAllText("setting.cfg", "{\"adServer\":{\"baseDN\":\"OU=営業,DC=example,DC=com\"},\"pdServer\":{},\"adFilter\":{},\"adAttrMap\":{},\"exclUsersGroups\":{}}",
+                System.Text.Encoding.GetEncoding("shift_jis"));
+
+            var loaded = ConfigAll.LoadSetting();
+
+            Assert.Equal("OU=営業,DC=example,DC=com", loaded.adServer.baseDN);
+            Assert.True(loaded.batchWithExport);
+        }
+
+        [Fact]
         public void AttributeMapFormEditsTheMapAndInitialPassword()
         {
             var map = new ADAttrMap();

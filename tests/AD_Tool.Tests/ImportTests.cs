@@ -105,6 +105,20 @@ namespace AD_Tool.Tests
         }
 
         [Fact]
+        public void InvalidEntryWithTheIdOfAValidUserKeepsItsMemberships()
+        {
+            var sales = "CN=sales,OU=Sales,DC=example,DC=com";
+            WriteADInfo(User("taro", "taro@example.com", memberOf: sales), Group("sales"));
+            ExportSync.SyncExportDB(Config.pdServer);
+            ImportSync.Import(Config, "adinfo.csv");
+
+            WriteADInfo(User("taro", ""), User("taro", "taro@example.com", memberOf: sales), Group("sales"));
+            ImportSync.Import(Config, "adinfo.csv");
+
+            Assert.Equal("taro", Server.GetMembers("sales.Sales").Single()[1]);
+        }
+
+        [Fact]
         public void TestModeSendsNothingAndRemovesItsDatabase()
         {
             ExportSync.SyncExportDB(Config.pdServer);
