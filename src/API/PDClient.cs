@@ -191,8 +191,9 @@ namespace AD_Tool.API
 
         /// <summary>
         /// The returned client is still running, and the caller owns it and must dispose it.
+        /// completed is attached before the transfer starts and receives its error, if any.
         /// </summary>
-        public WebClient UploadFileAsync(string token, string filedata, bool autoRename = false)
+        public WebClient UploadFileAsync(string token, string filedata, bool autoRename, UploadFileCompletedEventHandler completed)
         {
             var p = DefaultGetParams();
             p.Add("jsessionid", jsessionid);
@@ -201,6 +202,7 @@ namespace AD_Tool.API
 
             var url = BaseURL + "uploadFile" + p.Params;
             var web = new ExClient();
+            web.UploadFileCompleted += completed;
             web.UploadFileAsync(new Uri(url), filedata);
             return web;
         }
@@ -229,8 +231,9 @@ namespace AD_Tool.API
 
         /// <summary>
         /// The returned client is still running, and the caller owns it and must dispose it.
+        /// completed is attached before the transfer starts and receives its error, if any.
         /// </summary>
-        public WebClient DownloadFileAsync(string token, string filedata)
+        public WebClient DownloadFileAsync(string token, string filedata, System.ComponentModel.AsyncCompletedEventHandler completed)
         {
             var p = DefaultGetParams();
             p.Add("jsessionid", jsessionid);
@@ -238,6 +241,7 @@ namespace AD_Tool.API
 
             var url = BaseURL + "downloadFiles" + p.Params;
             var web = new ExClient();
+            web.DownloadFileCompleted += completed;
             web.DownloadFileAsync(new Uri(url), filedata);
             return web;
         }
@@ -282,8 +286,10 @@ namespace AD_Tool.API
             p.Add("jsessionid", jsessionid);
 
             var url = BaseURL + "downloadExported" + p.Params;
-            var web = new ExClient();
-            web.DownloadFile(url, path);
+            using (var web = new ExClient())
+            {
+                web.DownloadFile(url, path);
+            }
             // A missing or empty file counts as a failed export even when the HTTP call succeeded.
             if (!File.Exists(path) || new FileInfo(path).Length == 0)
             {
@@ -537,7 +543,7 @@ namespace AD_Tool.API
                 throw new ImportException(
                     string.Format(
                         errorMessages[code].ToString(),
-                        args
+                        ((IEnumerable)args).Cast<object>().ToArray()
                     ),
                     failureNumber,
                     numberOfSuccess,
@@ -571,7 +577,7 @@ namespace AD_Tool.API
             WebClient web = new ImportClient();
             // Without a token the long ExClient timeout is used. With a token the 5-minute
             // ImportClient is used.
-            if (token == "") web = new ExClient();
+            if (token == "") { web.Dispose(); web = new ExClient(); }
             var resData = web.UploadFile(url, path);
             web.Dispose();
             return Encoding.UTF8.GetString(resData);
@@ -637,7 +643,7 @@ namespace AD_Tool.API
                         code,
                         string.Format(
                             errorMessages[code].ToString(),
-                            args
+                            ((IEnumerable)args).Cast<object>().ToArray()
                         )
                     );
                 }
@@ -649,7 +655,7 @@ namespace AD_Tool.API
                         code,
                         string.Format(
                             warningMessages[code].ToString(),
-                            args
+                            ((IEnumerable)args).Cast<object>().ToArray()
                         )
                     );
                 }

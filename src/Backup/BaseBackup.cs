@@ -98,8 +98,9 @@ namespace AD_Tool.Backup
                     }
                 }
             }
-            // Removes the staging folder and anything left in it after every restore attempt.
-            Directory.Delete(Global.RESTORE_TEMP_FOLDER, true);
+            // Removes the staging folder and anything left in it after every restore attempt; a
+            // restore cancelled before BeforeRestore made none.
+            if (Directory.Exists(Global.RESTORE_TEMP_FOLDER)) Directory.Delete(Global.RESTORE_TEMP_FOLDER, true);
         }
 
         /// <summary>
@@ -296,15 +297,17 @@ namespace AD_Tool.Backup
                         string backupFilePath = homeDir + "/" + backupFile;
                         Log.Debug(string.Format("バックアップ：{0} => {1}", backupTarget, backupFilePath));
                         string upload_tmp = pdClient.PretestUploadFile(homeDir + "/" + backupFile, new FileInfo(backupTarget).Length, true);
-                        WebClient w = pdClient.UploadFileAsync(upload_tmp, backupTarget, false);
+                        AsyncCompletedEventArgs done = null;
+                        WebClient w = pdClient.UploadFileAsync(upload_tmp, backupTarget, false, (s, e) => done = e);
                         // The upload runs asynchronously. Polling lets a cancel request stop it,
-                        // and Dispose happens only after the upload ends.
-                        while (w.IsBusy)
+                        // and Dispose happens only after the upload has ended and reported.
+                        while (done == null)
                         {
                             if (IsCancel()) w.CancelAsync();
                             Thread.Sleep(100);
                         }
                         w.Dispose();
+                        if (done.Error != null && !done.Cancelled) throw done.Error;
                     }
                 }
                 UpdateProgress(100);
@@ -350,14 +353,21 @@ namespace AD_Tool.Backup
                     Log.Debug(string.Format("復元：{0} <= {1}", restore, backupFilePath));
 
                     string download_tmp = pdClient.PretestDownloadFile(backupFilePath);
-                    WebClient w = pdClient.DownloadFileAsync(download_tmp, tempFilePath);
+                    AsyncCompletedEventArgs done = null;
+                    WebClient w = pdClient.DownloadFileAsync(download_tmp, tempFilePath, (s, e) => done = e);
                     // Waits for each download to finish or cancel before staging the next file.
-                    while (w.IsBusy)
+                    while (done == null)
                     {
                         if (IsCancel()) w.CancelAsync();
                         Thread.Sleep(100);
                     }
                     w.Dispose();
+                    // A failed download leaves no partial file for AfterRestore to move in.
+                    if (done.Error != null && !done.Cancelled)
+                    {
+                        File.Delete(tempFilePath);
+                        throw done.Error;
+                    }
                 }
             }
         }

@@ -53,9 +53,9 @@ namespace AD_Tool.Database
             {
                 while (reader.Read())
                 {
-                    // Dictionary.Add throws on a repeated user ID. UserId has no unique
-                    // constraint, so a duplicate row stops the build of the map.
-                    result.Add(reader.GetString(0), reader.GetString(1));
+                    // UserId has no unique constraint; the first row of a repeated ID counts, as in
+                    // GetUser.
+                    if (!result.ContainsKey(reader.GetString(0))) result.Add(reader.GetString(0), reader.GetString(1));
                 }
             }
             return result;

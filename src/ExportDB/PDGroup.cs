@@ -114,7 +114,7 @@ namespace AD_Tool.ExportDB
 
             public override int GetHashCode()
             {
-                return base.GetHashCode();
+                return Tuple.Create(type, id).GetHashCode();
             }
         }
 
@@ -297,7 +297,7 @@ namespace AD_Tool.ExportDB
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.ToDBString().GetHashCode();
         }
     }
 }

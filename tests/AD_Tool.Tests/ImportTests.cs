@@ -71,6 +71,7 @@ namespace AD_Tool.Tests
             ImportSync.Import(Config, "adinfo.csv");
 
             Assert.Equal(before + 1, ErrorInfo.ImportExceptions.Count());
+            Assert.StartsWith("E201 インポートできない行があります。1行目：既に存在するユーザです。", ErrorInfo.ImportExceptions.Last().Message);
             Assert.NotNull(Server.GetUser("taro"));
             using (var dao = new SQLiteDao())
             {

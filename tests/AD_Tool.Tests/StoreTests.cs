@@ -30,6 +30,8 @@ namespace AD_Tool.Tests
                 Assert.Equal(group, groups.GetGroup("sales"));
                 Assert.Equal(new[] { "sales" }, groups.GetGroupNameList());
                 Assert.Equal(new[] { "taro" }, users.GetSyncUser());
+                users.InsertUser(user);
+                Assert.Equal(user.role, users.GetUserRoleMap()["taro"]);
             }
         }
 
