@@ -55,7 +55,7 @@ namespace AD_Tool.GUI
         public ADFilterForm(ADServer adServer, ADFilter adFilter)
         {
             this.adServer = new ADServer(adServer);
-            adServer.baseDN = Util.DN(adServer.baseDN);
+            this.adServer.baseDN = Util.DN(this.adServer.baseDN);
 
             this.adFilter = new ADFilter(adFilter);
 
@@ -80,11 +80,13 @@ namespace AD_Tool.GUI
                     Util.ShowError(dialog.error.Message);
                 }
 
+                dialog.Dispose();
                 this.Close();
                 return;
             }
 
             this.ouList = dialog.ouList.ToList();
+            dialog.Dispose();
 
             // Runs before UpdateTree, which reads each OU's getting and sync flags from adFilter.
             this.adFilter.Sync(this.ouList);
@@ -379,10 +381,12 @@ namespace AD_Tool.GUI
         private void treeOU_MouseDown(object sender, MouseEventArgs e)
         {
             // Selecting on mouse down makes a right-click act on the node under the cursor; a
-            // click on empty space clears the selection.
+            // click on empty space clears the selection. That raises no AfterSelect, so the
+            // controls that act on the selected node are turned off here.
             Point clientLoc = this.treeOU.PointToClient(Cursor.Position);
             TreeNode node = this.treeOU.GetNodeAt(clientLoc);
             this.treeOU.SelectedNode = node;
+            if (node == null) groupFilter.Enabled = checkBoxSyncSubDirectory.Enabled = false;
         }
 
         private void menuOU_Opening(object sender, CancelEventArgs e)

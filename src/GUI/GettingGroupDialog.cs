@@ -52,6 +52,7 @@ namespace AD_Tool.GUI
 				// Reading distinguishedName binds to the server, so connection or path errors
 				// surface here inside the try.
 				var rootDN = (string)entry.Properties["distinguishedName"][0];
+				using (entry)
 				using (var ds = new DirectorySearcher(entry))
 				{
 					// A nonzero PageSize makes the searcher page through results past the server's
@@ -65,10 +66,13 @@ namespace AD_Tool.GUI
 					ds.SearchScope = searchScope;
 					var tree = new System.Windows.Forms.TreeNode(rootDN);
 					tree.Tag = rootDN;
-					foreach (SearchResult res in ds.FindAll())
+					using (var results = ds.FindAll())
 					{
-						var cn = (string)res.Properties["cn"][0];
-						tmpList.Add(cn);
+						foreach (SearchResult res in results)
+						{
+							var cn = (string)res.Properties["cn"][0];
+							tmpList.Add(cn);
+						}
 					}
 				}
 				// groupList is replaced only after every result was read, so a failure part-way

@@ -26,7 +26,7 @@ namespace AD_Tool.GUI
 		{
 			// The copy isolates this dialog from the caller's settings.
 			this.adServer = new ADServer(adServer);
-			adServer.baseDN = Util.DN(adServer.baseDN);
+			this.adServer.baseDN = Util.DN(this.adServer.baseDN);
 			this.adFilter = new ADFilter(adFilter);
 			InitializeComponent();
 		}
@@ -65,6 +65,7 @@ namespace AD_Tool.GUI
 				var rootEntry = new DirectoryEntry(ldapUrl);
 				var rootDN = (string)rootEntry.Properties["distinguishedName"][0];
 				// サブツリー取得
+				using (rootEntry)
 				using (var ds = new DirectorySearcher(rootEntry)
 				{
 					PageSize = 1000,
@@ -82,15 +83,18 @@ namespace AD_Tool.GUI
 					// ルートを先に追加しておく(これがないとソートされない可能性あり)
 					ouList.Add(rootDN);
 
-					foreach (SearchResult res in ds.FindAll())
+					using (var results = ds.FindAll())
 					{
-						// Util.DN is applied to each DN so it compares equal with the root DN
-						// formed the same way.
-						var target_dn = Util.DN((string)res.Properties["distinguishedName"][0]);
-						ouList.Add(target_dn);
-						// Each OU costs extra binds, one per ancestor up to the root, so large
-						// trees load slowly.
-						CreateOUTree(rootNode, rootEntry, target_dn);
+						foreach (SearchResult res in results)
+						{
+							// Util.DN is applied to each DN so it compares equal with the root DN
+							// formed the same way.
+							var target_dn = Util.DN((string)res.Properties["distinguishedName"][0]);
+							ouList.Add(target_dn);
+							// Each OU costs extra binds, one per ancestor up to the root, so large
+							// trees load slowly.
+							CreateOUTree(rootNode, rootEntry, target_dn);
+						}
 					}
 					rootNode.Expand(); // ツリービューを展開
 					// GUI側に格納する

@@ -39,10 +39,12 @@ namespace AD_Tool.GUI
             {
                 if (gettingGroupDialog.error != null)
                     Util.ShowError(gettingGroupDialog.error.Message);
+                gettingGroupDialog.Dispose();
                 this.Close();
                 return;
             }
             this.groupList = gettingGroupDialog.groupList;
+            gettingGroupDialog.Dispose();
             // Keep only the excluded names that still exist in the fetched list. Names that have
             // disappeared from the directory are dropped, so the "total minus excluded" count
             // stays valid.

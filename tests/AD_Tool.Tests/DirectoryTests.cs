@@ -41,6 +41,12 @@ namespace AD_Tool.Tests
                 Assert.False(form.adFilter.IsGettingOU(Dev));
                 Assert.Equal("department", form.adFilter.GetUserFilter(Tokyo).filterAttrName);
                 Assert.False(form.adFilter.ouFilters.ContainsKey("OU=Gone,DC=example,DC=com"));
+
+                // A click on empty space clears the selection and turns off what acts on it.
+                Cursor.Position = tree.PointToScreen(new System.Drawing.Point(1, tree.ClientSize.Height - 1));
+                Raise(form, "treeOU_MouseDown", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                Assert.Null(tree.SelectedNode);
+                Assert.False(Get<GroupBox>(form, "groupFilter").Enabled);
             }
         }
 
