@@ -205,7 +205,7 @@ namespace AD_Tool
                 {
                     Log.Info(ErrorInfo.WarnDetail());
                 }
-                if (ErrorInfo.AllExcptions.Count() > 0)
+                if (ErrorInfo.AllExceptions.Count() > 0)
                 {
                     Log.Info(ErrorInfo.ErrDetail());
                 }
@@ -269,15 +269,15 @@ namespace AD_Tool
         /// </summary>
         private static bool CheckProcess()
         {
-            var events = Process.GetCurrentProcess();
+            var current = Process.GetCurrentProcess();
             // Matching is by process name (under Mono, by the exe named on the command line), so a
             // renamed copy of the executable is not detected.
-            var processies = Process.GetProcessesByName(events.ProcessName).Concat(GetMonoProcessesByName(events.ProcessName));
-            var id = events.Id;
+            var processes = Process.GetProcessesByName(current.ProcessName).Concat(GetMonoProcessesByName(current.ProcessName));
+            var id = current.Id;
 
-            foreach (var pp in processies)
+            foreach (var process in processes)
             {
-                if (pp.Id != id)
+                if (process.Id != id)
                 {
                     var message = "すでに起動中です。（多重起動はできません）";
                     ErrorInfo.E(message);
@@ -291,8 +291,8 @@ namespace AD_Tool
                     {
                         Util.ShowMessage(message);
                         // 表示中のウィンドウを一番前に持ってくる
-                        Win32.ShowWindow(pp.MainWindowHandle, 1);    // activate SW_SHOWNORMAL
-                        Win32.SetForegroundWindow(pp.MainWindowHandle);
+                        Win32.ShowWindow(process.MainWindowHandle, 1);    // activate SW_SHOWNORMAL
+                        Win32.SetForegroundWindow(process.MainWindowHandle);
 
                         // すでに起動していたらプロセスを終了する
                         return true;

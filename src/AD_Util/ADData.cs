@@ -511,9 +511,9 @@ namespace AD_Tool.AD_Util
         /// Policy defaults come first, then the directory values overwrite them, and the user
         /// policy is applied last.
         /// </summary>
-        public PDUser ToPDUser(string password, API.CorpPolicy corpPocily, UserPolicy userPolicy)
+        public PDUser ToPDUser(string password, API.CorpPolicy corpPolicy, UserPolicy userPolicy)
         {
-            var pdUser = PDUser.FromCorpPolicy(corpPocily);
+            var pdUser = PDUser.FromCorpPolicy(corpPolicy);
 
             pdUser.dn = dn;
             pdUser.userId = userId;

@@ -20,8 +20,8 @@ namespace AD_Tool.AD_Util
             if (text == null || text == "")
                 return "";
 
-            var rj = NewAES(password);
-            var encryptor = rj.CreateEncryptor();
+            var aes = NewAES(password);
+            var encryptor = aes.CreateEncryptor();
             byte[] srcBytes = Encoding.UTF8.GetBytes(text);
             byte[] destBytes = encryptor.TransformFinalBlock(srcBytes, 0, srcBytes.Length);
             encryptor.Dispose();
@@ -38,8 +38,8 @@ namespace AD_Tool.AD_Util
             if (text == null || text == "")
                 return "";
 
-            var rj = NewAES(password);
-            var decryptor = rj.CreateDecryptor();
+            var aes = NewAES(password);
+            var decryptor = aes.CreateDecryptor();
             byte[] srcBytes = Convert.FromBase64String(text);
             byte[] destBytes = decryptor.TransformFinalBlock(srcBytes, 0, srcBytes.Length);
             decryptor.Dispose();
@@ -57,7 +57,7 @@ namespace AD_Tool.AD_Util
             // AES暗号化サービス・プロバイダを作成
             var salt = Encoding.UTF8.GetBytes("salting_sample");
             var pbkdf2 = new Rfc2898DeriveBytes(password, salt);
-            var rj = new AesManaged()
+            var aes = new AesManaged()
             {
                 KeySize = 256,
                 Key = pbkdf2.GetBytes(32),
@@ -65,7 +65,7 @@ namespace AD_Tool.AD_Util
                 IV = pbkdf2.GetBytes(16)
             };
 
-            return rj;
+            return aes;
         }
     }
 

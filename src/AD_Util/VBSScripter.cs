@@ -61,7 +61,7 @@ namespace AD_Tool.AD_Util
                 .Select(name => attrMap[name]);
 
             requiredCols = requiredCols.Distinct().Where(attr => attr != "");
-            string wherePhoneticBeforHell = string.Join(",", 
+            string requiredAttrs = string.Join(",", 
                 requiredCols.Select(attr => string.Format("\"{0}\"", attr)));
 
             var cols = (new string[] { "userId", "mail", "familyName", "firstName", "familyNameKana", "firstNameKana" })
@@ -134,7 +134,7 @@ namespace AD_Tool.AD_Util
 
             // The template must use placeholders {0} to {5} in this order. Any literal braces in
             // it must be doubled, or string.Format throws.
-            string content = string.Format(str, server, baseDN, wherePhoneticBeforHell, cols_vbs, cols_csv, sWhere);
+            string content = string.Format(str, server, baseDN, requiredAttrs, cols_vbs, cols_csv, sWhere);
 
             // Written in Shift_JIS; characters outside that encoding are replaced when written.
             using (StreamWriter sw = new StreamWriter(filePath, false, System.Text.Encoding.GetEncoding("shift_jis")))

@@ -145,9 +145,9 @@ namespace AD_Tool.API
             ps.Add("path", path);
             var response = PostAPI("getEntries", ps);
             var res = new List<PDEntry>();
-            foreach (var type in response)
+            foreach (var entry in response)
             {
-                res.Add(new PDEntry(type));
+                res.Add(new PDEntry(entry));
             }
             return res;
         }
@@ -557,13 +557,13 @@ namespace AD_Tool.API
         {
             // An empty token means the confirm upload. confirmMail and forConfirm are sent only
             // for user import.
-            var f = (token == "") ? "true" : "false";
+            var forConfirm = (token == "") ? "true" : "false";
 
             var p = DefaultGetParams();
             if ("importUserUpload" == api)
             {
                 p.Add("confirmMail", 0);
-                p.Add("forConfirm", f);
+                p.Add("forConfirm", forConfirm);
             }
             p.Add("jsessionid", jsessionid);
 
@@ -616,12 +616,12 @@ namespace AD_Tool.API
             {
                 throw new ServerException("警告メッセージの取得に失敗しました。");
             }
-            var errors = new Hashtable();
+            var warnings = new Hashtable();
             foreach (var e in res)
             {
-                errors[(int)e.code] = e.ja;
+                warnings[(int)e.code] = e.ja;
             }
-            return errors;
+            return warnings;
         }
 
         private dynamic ParseResponse(string response)

@@ -296,9 +296,9 @@ namespace AD_Tool.Backup
                     {
                         string backupFilePath = homeDir + "/" + backupFile;
                         Log.Debug(string.Format("バックアップ：{0} => {1}", backupTarget, backupFilePath));
-                        string upload_tmp = pdClient.PretestUploadFile(homeDir + "/" + backupFile, new FileInfo(backupTarget).Length, true);
+                        string uploadToken = pdClient.PretestUploadFile(homeDir + "/" + backupFile, new FileInfo(backupTarget).Length, true);
                         AsyncCompletedEventArgs done = null;
-                        WebClient w = pdClient.UploadFileAsync(upload_tmp, backupTarget, false, (s, e) => done = e);
+                        WebClient w = pdClient.UploadFileAsync(uploadToken, backupTarget, false, (s, e) => done = e);
                         // The upload runs asynchronously. Polling lets a cancel request stop it,
                         // and Dispose happens only after the upload has ended and reported.
                         while (done == null)
@@ -352,9 +352,9 @@ namespace AD_Tool.Backup
                     string tempFilePath = Path.Combine(Global.RESTORE_TEMP_FOLDER, restore);
                     Log.Debug(string.Format("復元：{0} <= {1}", restore, backupFilePath));
 
-                    string download_tmp = pdClient.PretestDownloadFile(backupFilePath);
+                    string downloadToken = pdClient.PretestDownloadFile(backupFilePath);
                     AsyncCompletedEventArgs done = null;
-                    WebClient w = pdClient.DownloadFileAsync(download_tmp, tempFilePath, (s, e) => done = e);
+                    WebClient w = pdClient.DownloadFileAsync(downloadToken, tempFilePath, (s, e) => done = e);
                     // Waits for each download to finish or cancel before staging the next file.
                     while (done == null)
                     {
@@ -378,15 +378,15 @@ namespace AD_Tool.Backup
             {
                 // ログイン
                 pdClient.Login(pdServer.corpId, pdServer.adminId, pdServer.GetPassword());
-                var json = pdClient.GetEntries(pdClient.GetHomeDirectory());
-                var backup_entrys = json.Where(et => et.IsFile() && BackupFiles.Values.Contains(et.name)).ToArray();
-                if (backup_entrys.Length == 0)
+                var entries = pdClient.GetEntries(pdClient.GetHomeDirectory());
+                var backup_entries = entries.Where(et => et.IsFile() && BackupFiles.Values.Contains(et.name)).ToArray();
+                if (backup_entries.Length == 0)
                 {
                     throw new Exception("復元可能なバックアップデータはありません。");
                 }
                 // mtime is read as milliseconds since the Unix epoch in UTC and converted to local
                 // time. For example, 0 gives 1970-01-01 00:00 UTC.
-                return backup_entrys.Select(b => Tuple.Create(BackupFiles.First(e => e.Value == b.name).Key, TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0).AddMilliseconds(b.mtime))));
+                return backup_entries.Select(b => Tuple.Create(BackupFiles.First(e => e.Value == b.name).Key, TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0).AddMilliseconds(b.mtime))));
             }
         }
     }

@@ -325,10 +325,10 @@ namespace AD_Tool.Config
             }
 
             // The +1 skips the comma, so the result starts at "OU=" or "DC=".
-            var indexs = new string[] { ",OU=", ",DC=" }
+            var indexes = new string[] { ",OU=", ",DC=" }
                         .Where(part => !(dn.IndexOf(part) == -1)).Select(part => dn.IndexOf(part) + 1).ToList();
 
-           if (indexs.Count == 0)
+           if (indexes.Count == 0)
             {
                 return dn;
             }
@@ -336,7 +336,7 @@ namespace AD_Tool.Config
             // The earliest match wins. "CN=Taro,OU=Sales,DC=example,DC=com" gives
             // "OU=Sales,DC=example,DC=com", and "CN=Taro,DC=example,DC=com" gives
             // "DC=example,DC=com".
-            return dn.Substring(indexs.Min());
+            return dn.Substring(indexes.Min());
         }
 
         //************************************************************

@@ -72,28 +72,28 @@ namespace AD_Tool.ExportDB
                         throw new Exception("エクスポートCSV読み込みエラー、有効なCSVファイルではありません。：" + csvPath);
                     }
 
-                    PDGroup _pdGroup
+                    PDGroup rowGroup
                         = new PDGroup(fields
                             .Select( f=> Util.UnEscapeCSV(f)) 
                             .ToArray());
 
                     // A row with no member starts a new group, and the previous one is yielded
                     // only then, once all its members are collected.
-                    if (0 == _pdGroup.members.Count)
+                    if (0 == rowGroup.members.Count)
                     {
                         if (pdGroup != null)
                         {
                             yield return pdGroup;
                         }
-                        pdGroup = _pdGroup;
+                        pdGroup = rowGroup;
                     }
                     else
                     {
                         // A member row must follow its own group's row; a member before any group
                         // or under another name aborts the read.
-                        if (pdGroup != null && pdGroup.name == _pdGroup.name)
+                        if (pdGroup != null && pdGroup.name == rowGroup.name)
                         {
-                            pdGroup.AddMember(_pdGroup.members.ElementAt(0));
+                            pdGroup.AddMember(rowGroup.members.ElementAt(0));
                         }
                         else
                         {

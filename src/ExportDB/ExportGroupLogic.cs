@@ -65,11 +65,11 @@ namespace AD_Tool.ExportDB
                 }
 
                 // 削除
-                foreach (String dn
-                    in dbNames.Where(userId => !pdAllGroups.Contains(userId))
+                foreach (String name
+                    in dbNames.Where(dbName => !pdAllGroups.Contains(dbName))
                     )
                 {
-                    groupTable.DeleteGroup(dn);
+                    groupTable.DeleteGroup(name);
                     ++cntDelete;
                 }
 

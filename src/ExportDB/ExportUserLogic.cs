@@ -62,11 +62,11 @@ namespace AD_Tool.ExportDB
                 }
 
                 // 削除
-                foreach (String dn in dbUserIds)
+                foreach (String userId in dbUserIds)
                 {
-                    if (!pdAllUserIds.Contains(dn))
+                    if (!pdAllUserIds.Contains(userId))
                     {
-                        userTable.DeleteUser(dn);
+                        userTable.DeleteUser(userId);
                         ++cntDelete;
                     }
                 }

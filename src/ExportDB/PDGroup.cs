@@ -213,9 +213,9 @@ namespace AD_Tool.ExportDB
             try
             {
                 dynamic json = DynamicJson.Parse(jsonStr);
-                foreach (dynamic mMember in json)
+                foreach (dynamic member in json)
                 {
-                    pdMembers.Add(new Member(mMember));
+                    pdMembers.Add(new Member(member));
                 }
             }
             catch (Exception ex)
@@ -231,14 +231,14 @@ namespace AD_Tool.ExportDB
         /// </summary>
         public string GetMembersString()
         {
-            List<string[]> lm = new List<string[]>();
+            List<string[]> memberPairs = new List<string[]>();
 
             foreach (Member member in members)
             {
-                lm.Add(new string[] { member.type, member.id });
+                memberPairs.Add(new string[] { member.type, member.id });
             }
 
-            return DynamicJson.Serialize(lm.ToArray());
+            return DynamicJson.Serialize(memberPairs.ToArray());
         }
 
         public void AddMember(string type, string id)
@@ -289,9 +289,9 @@ namespace AD_Tool.ExportDB
                 return base.Equals(obj);
             }
 
-            PDGroup objUser = (PDGroup)obj;
+            PDGroup other = (PDGroup)obj;
 
-            return (this.ToDBString() == objUser.ToDBString());
+            return (this.ToDBString() == other.ToDBString());
             
         }
 

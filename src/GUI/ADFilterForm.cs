@@ -123,7 +123,7 @@ namespace AD_Tool.GUI
             var parentDN = node.Parent == null ? null : (string)node.Parent.Tag;
             // Level 0 is the top node and level 1 holds the OUs that can be sync OUs, so this is
             // true only for OUs below a level-1 OU.
-            var isSecondTime = 2 <= node.Level;
+            var isSecondLevelOrBelow = 2 <= node.Level;
 
             // 一旦更新
             this.adFilter.AddOU(dn, parentDN);
@@ -135,7 +135,7 @@ namespace AD_Tool.GUI
             // Under a sync OU the stored flags are ignored: every descendant is sync and inherits
             // its parent's check. Example: a level-1 OU that is sync and unchecked leaves all its
             // level-2 and level-3 nodes unchecked.
-            if (isParentSync && isSecondTime)
+            if (isParentSync && isSecondLevelOrBelow)
             {
                 isGetting = isParentGetting;
                 isSync = true;
@@ -205,7 +205,7 @@ namespace AD_Tool.GUI
 
             if (node != null)
             {
-                var grouoBoxEnable = true;
+                var groupBoxEnable = true;
                 var labelGroupText = node.Text;
 
                 // Only level-1 OUs can be sync OUs, so only they enable the checkbox.
@@ -233,13 +233,13 @@ namespace AD_Tool.GUI
                     if (upperNode != null && this.adFilter.IsSyncOU((string)upperNode.Tag))
                     {
                         // 同期OU以下の場合は何もしない
-                        grouoBoxEnable = false;
+                        groupBoxEnable = false;
                         labelGroupText = "未選択";
                     }
                 }
 
                 // グループボックスの表示更新
-                groupFilter.Enabled = grouoBoxEnable;
+                groupFilter.Enabled = groupBoxEnable;
                 labelTargetOU.Text = labelGroupText;
 
                 return;

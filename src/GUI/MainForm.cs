@@ -51,34 +51,34 @@ namespace AD_Tool.GUI
             config.adServer.server = textADServer.Text;
             config.adServer.baseDN = textBaseDN.Text;
 
-            ADFilterForm adFilter = new ADFilterForm(config.adServer, config.adFilter);
-            if (adFilter.ShowDialog() == DialogResult.OK)
+            ADFilterForm filterForm = new ADFilterForm(config.adServer, config.adFilter);
+            if (filterForm.ShowDialog() == DialogResult.OK)
             {
                 // The filter is replaced only on OK, so a cancelled dialog keeps the previous
                 // filter.
-                config.adFilter = adFilter.adFilter; 
+                config.adFilter = filterForm.adFilter; 
             }
         }
 
         // 属性マッピング設定へ移動
         private void btnConfigAttr_Click(object sender, EventArgs e)
         {
-            ADAttrMapForm adAttr = new ADAttrMapForm(config.adAttrMap);
+            ADAttrMapForm attrForm = new ADAttrMapForm(config.adAttrMap);
 
-            if (adAttr.ShowDialog() == DialogResult.OK)
+            if (attrForm.ShowDialog() == DialogResult.OK)
             {
-                config.adAttrMap = adAttr.adAttrMap;
+                config.adAttrMap = attrForm.adAttrMap;
             }
         }
 
         // 除外ユーザ・グループ設定へ移動
         private void btnConfigExcl_Click(object sender, EventArgs e)
         {
-            ExclUsersGroupsForm exclUsers = new ExclUsersGroupsForm(config.exclUsersGroups);
+            ExclUsersGroupsForm exclForm = new ExclUsersGroupsForm(config.exclUsersGroups);
 
-            if (exclUsers.ShowDialog() == DialogResult.OK)
+            if (exclForm.ShowDialog() == DialogResult.OK)
             {
-                config.exclUsersGroups = exclUsers.exclUsersGroups;
+                config.exclUsersGroups = exclForm.exclUsersGroups;
             }
         }
 
@@ -145,8 +145,8 @@ namespace AD_Tool.GUI
             // batch file calls, so both names must change together.
             VBSScripter vbs = new VBSScripter(config.adServer.server, config.adServer.baseDN, config.adFilter, config.adAttrMap.CreateAttributeMap());
             vbs.CreateLdapVBS("ad_export.vbs");
-            BatchFile filter = new BatchFile("ad_export.vbs", config.batchWithExport);
-            filter.CreateBatch("ad_sync.bat");
+            BatchFile batch = new BatchFile("ad_export.vbs", config.batchWithExport);
+            batch.CreateBatch("ad_sync.bat");
             Util.ShowMessage("バッチファイルを生成しました。");
         }
         

@@ -34,12 +34,12 @@ namespace AD_Tool.Import
             var dir = Path.GetDirectoryName(filepath);
             var fileName = Path.GetFileName(filepath);
             var fileNameWithoutExt = Path.GetFileNameWithoutExtension(fileName);
-            var extenstion = Path.GetExtension(fileName);
+            var extension = Path.GetExtension(fileName);
 
-            var catchNo = 1;
+            var copyNo = 1;
             while (File.Exists(Path.Combine(dir, fileName)))
             {
-                fileName = string.Format("{0}_{1}{2}", fileNameWithoutExt, catchNo++, Path.GetExtension(extenstion));
+                fileName = string.Format("{0}_{1}{2}", fileNameWithoutExt, copyNo++, extension);
             }
             return Path.Combine(dir, fileName);
         }

@@ -65,11 +65,11 @@ namespace AD_Tool.Import
         }
 
         /// <summary>
-        /// Add throws on a duplicate userId, so each id may be queued only once per sync.
+        /// Add throws on a duplicate groupName, so each group may be queued only once per sync.
         /// </summary>
-        public void AddUpdateDN(string userId, string dn)
+        public void AddUpdateDN(string groupName, string dn)
         {
-            updateDNGroup.Add(userId, dn);
+            updateDNGroup.Add(groupName, dn);
         }
 
         public static string[] columns = new[] { "処理区分", "グループ名", "メモ", "コントラクタへの公開", "メンバ種別", "メンバ" };
@@ -136,11 +136,11 @@ namespace AD_Tool.Import
                 // エラー発生した前の行までDBに反映させる
                 var logic = new ExportGroupLogic();
                 // Take is deferred, so the counts below must be taken before import is reassigned.
-                var importUsersUntilFailure = import.Take(failureCount - 1);
-                logic.SyncImport(importUsersUntilFailure);
+                var importGroupsUntilFailure = import.Take(failureCount - 1);
+                logic.SyncImport(importGroupsUntilFailure);
 
-                addCount += importUsersUntilFailure.Count(g => g.proc == "11");
-                deleteCount += importUsersUntilFailure.Count(g => g.proc == "13");
+                addCount += importGroupsUntilFailure.Count(g => g.proc == "11");
+                deleteCount += importGroupsUntilFailure.Count(g => g.proc == "13");
                 // エラーとなった行からの再試行
                 importNo++;
 

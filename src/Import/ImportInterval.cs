@@ -17,7 +17,7 @@ namespace AD_Tool.Import
             }
             // Polls every 100 ms. The first wait returns at once, because lastImportMs starts at
             // 0.
-            while (CurretMsec() - lastImportMs < importIntervalMs)
+            while (CurrentMsec() - lastImportMs < importIntervalMs)
             {
                 Thread.Sleep(100);
             }
@@ -25,7 +25,7 @@ namespace AD_Tool.Import
 
         public static void Reset()
         {
-            lastImportMs = CurretMsec();
+            lastImportMs = CurrentMsec();
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace AD_Tool.Import
         /// </summary>
         static long lastImportMs = 0;
 
-        public static long CurretMsec()
+        public static long CurrentMsec()
         {
             // Wall-clock time in milliseconds. Changing the system clock moves the wait window.
             return DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;

@@ -125,24 +125,24 @@ namespace AD_Tool.Import
                             continue;
                         }
                         // ユーザ更新
-                        PDUser pdUserRet = pdUserTable.GetUser(userId);
-                        if (excl.isExclRole(pdUserRet.role))
+                        PDUser dbUser = pdUserTable.GetUser(userId);
+                        if (excl.isExclRole(dbUser.role))
                         {
                             continue;
                         }
                         // An update is sent when a disabled account is not yet locked, or when the
                         // stored fields differ from the export. A change to the DN alone goes
                         // through the cheaper DN-only path.
-                        if ((!adUser.enable && pdUserRet.statusLock != PDUser.Status.Locked) || (!pdUserRet.Equals(adUser)))
+                        if ((!adUser.enable && dbUser.statusLock != PDUser.Status.Locked) || (!dbUser.Equals(adUser)))
                         {
-                            pdUserRet = adUser.ToPDUser(pdUserRet);
+                            dbUser = adUser.ToPDUser(dbUser);
                             if (!adUser.enable)
                             {
-                                pdUserRet.statusLock = PDUser.Status.Locked;
+                                dbUser.statusLock = PDUser.Status.Locked;
                             }
-                            iuf.UpdateUser(pdUserRet);
+                            iuf.UpdateUser(dbUser);
                         }
-                        else if (pdUserRet.dn != adUser.dn)
+                        else if (dbUser.dn != adUser.dn)
                         {
                             iuf.AddUpdateDN(adUser.userId, adUser.dn);
                         }

@@ -201,8 +201,8 @@ namespace AD_Tool.Import
 
                 archiver.Archive(import, columns);
 
-                ExportUserLogic user = new ExportUserLogic();
-                user.SyncImport(import);
+                ExportUserLogic logic = new ExportUserLogic();
+                logic.SyncImport(import);
 
                 // Locks are counted as updates as well, so lockCount is a subset of updateCount
                 // and not an extra total.
@@ -249,8 +249,8 @@ namespace AD_Tool.Import
                     archiver.Archive(import.Take(fno), columns);
 
                     IEnumerable<PDUser> users = import.Take(ice.numberOfSuccess);
-                    ExportUserLogic user = new ExportUserLogic();
-                    user.SyncImport(users);
+                    ExportUserLogic logic = new ExportUserLogic();
+                    logic.SyncImport(users);
 
                     addCount += users.Count((PDUser u) => u.proc == PDUser.Proc.Add);
                     updateCount += users.Count((PDUser u) => u.proc == PDUser.Proc.Update);
@@ -285,8 +285,8 @@ namespace AD_Tool.Import
             }
 
             TimeCounter tc = new TimeCounter();
-            ExportUserLogic user = new ExportUserLogic();
-            user.SyncDN(updateDNUser);
+            ExportUserLogic logic = new ExportUserLogic();
+            logic.SyncDN(updateDNUser);
             updateDnCount += updateDNUser.Count;
             updateDNUser.Clear();
             Log.Debug("ユーザDN更新：" + tc.Stop() + "ms");
