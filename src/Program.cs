@@ -92,9 +92,9 @@ namespace AD_Tool
                 var config = ConfigAll.LoadSetting();
                 // In test mode a prepared export.db is copied in as the working database, and the
                 // finally block deletes it again.
-                if (Global.TEST_MODE && File.Exists("export.db"))
+                if (Global.TEST_MODE && File.Exists(Global.ORG_DB_NAME))
                 {
-                    File.Copy("export.db", Global.DB_NAME);
+                    File.Copy(Global.ORG_DB_NAME, Global.DB_NAME);
                 }
 
                 if (!File.Exists(Global.DB_NAME))

@@ -16,7 +16,7 @@ namespace AD_Tool.Common
         {
             DateTime now = DateTime.Now;
             ImportDataFileFormat = "{0}_" + now.ToString("yyyyMMdd_HHmmss") + "{1}";
-            ImportDataDirPath = Path.Combine("importdata", now.ToString("yyyyMMdd"));
+            ImportDataDirPath = Path.Combine(Global.IMPORT_DATA_FOLDER, now.ToString("yyyyMMdd"));
             // Reading Global.systemOption here means the option file has to load successfully
             // before any IOUtil member can be used.
             if (Global.systemOption.IsImportDataAsSave)

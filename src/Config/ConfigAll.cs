@@ -1,3 +1,4 @@
+using AD_Tool.Common;
 using Codeplex.Data;
 using System.IO;
 using System.Text;
@@ -87,7 +88,7 @@ namespace AD_Tool.Config
             ConfigAll config = null;
 
             // ---------- setting.cfg がある場合
-            if (File.Exists("setting.cfg")) {
+            if (File.Exists(Global.SETTING_FILE)) {
                 // The Shift_JIS path is tried first; null means the file is not Shift_JIS or did
                 // not parse, and reading continues with the detected encoding.
                 config = LoadOldSetting();
@@ -95,7 +96,7 @@ namespace AD_Tool.Config
                     return config;
                 }
 
-                using (var reader = new StreamReader("setting.cfg", AD_Tool.Common.Util.GetEncoding("setting.cfg")))
+                using (var reader = new StreamReader(Global.SETTING_FILE, AD_Tool.Common.Util.GetEncoding(Global.SETTING_FILE)))
                 {
                     string text = reader.ReadToEnd();
                     try
@@ -121,7 +122,7 @@ namespace AD_Tool.Config
         // ----------  旧設定ファイルのチェック
         private static bool IsOldSetting()
         {
-            var enc = AD_Tool.Common.Util.GetEncoding("setting.cfg");
+            var enc = AD_Tool.Common.Util.GetEncoding(Global.SETTING_FILE);
             // Only a file detected as Shift_JIS counts as the old format.
             return (enc == Encoding.GetEncoding("Shift_JIS"));
         }
@@ -131,7 +132,7 @@ namespace AD_Tool.Config
 
             var logger = NLog.LogManager.GetCurrentClassLogger();
 
-            using (var reader = new StreamReader("setting.cfg", Encoding.GetEncoding("Shift_JIS")))
+            using (var reader = new StreamReader(Global.SETTING_FILE, Encoding.GetEncoding("Shift_JIS")))
             {
                 string text = reader.ReadToEnd();
                 try
@@ -154,7 +155,7 @@ namespace AD_Tool.Config
         {
             // Overwrites the file as UTF-8, so on the next load it is no longer taken for the old
             // Shift_JIS format.
-            using (var writer = new StreamWriter("setting.cfg", false, Encoding.UTF8))
+            using (var writer = new StreamWriter(Global.SETTING_FILE, false, Encoding.UTF8))
             {
                 writer.Write(DynamicJson.Serialize(this));
             }

@@ -106,7 +106,7 @@ namespace AD_Tool.Config
 
         public static void CreateDefaultFile()
         {
-            using (var sw = new StreamWriter("option.cfg", false, Encoding.UTF8))
+            using (var sw = new StreamWriter(Global.OPTION_FILE, false, Encoding.UTF8))
             {
                 foreach (var line in defaultFile)
                 {
@@ -119,7 +119,7 @@ namespace AD_Tool.Config
         public static SystemOption Load()
         {
             var logger = LogManager.GetCurrentClassLogger();
-            if (!File.Exists("option.cfg"))
+            if (!File.Exists(Global.OPTION_FILE))
             {
                 CreateDefaultFile();
                 // When no file exists, the default file is written and the field defaults are
@@ -130,7 +130,7 @@ namespace AD_Tool.Config
             string json = null;
             // The file is read with the encoding Util.GetEncoding reports for it, although every
             // write uses UTF-8.
-            using (var sr = new StreamReader("option.cfg",  Util.GetEncoding("option.cfg")))
+            using (var sr = new StreamReader(Global.OPTION_FILE,  Util.GetEncoding(Global.OPTION_FILE)))
             {
                 json = sr.ReadToEnd();
             }
@@ -159,7 +159,7 @@ namespace AD_Tool.Config
                 "   \"update-mode\":\"{5}\"",
            };
 
-            using (var sw = new StreamWriter("option.cfg", false, Encoding.UTF8))
+            using (var sw = new StreamWriter(Global.OPTION_FILE, false, Encoding.UTF8))
             {
                 sw.WriteLine("{");
                 // Each Args entry already ends with its own comma except the last, so joining with

@@ -27,9 +27,9 @@ namespace AD_Tool.Database
                 var fields = Enumerable.Range(0, reader.VisibleFieldCount).Select(i => reader.GetString(i));
                 string[] csvObj = fields.ToArray();
 
-                // The rows are read as PDGroup with "99" as the first argument, and the columns
+                // The rows are read as PDGroup with PDGroup.Proc.None as the first argument, and the columns
                 // follow in table order.
-                return new PDGroup("99", csvObj);
+                return new PDGroup(PDGroup.Proc.None, csvObj);
             }
         }
 
@@ -44,7 +44,7 @@ namespace AD_Tool.Database
                 while (reader.Read())
                 {
                     var fields = Enumerable.Range(0, reader.VisibleFieldCount).Select(i => reader.GetString(i));
-                    yield return new PDGroup("99", fields.ToArray());
+                    yield return new PDGroup(PDGroup.Proc.None, fields.ToArray());
                 }
             }
         }

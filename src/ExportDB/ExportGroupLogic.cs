@@ -112,12 +112,12 @@ namespace AD_Tool.ExportDB
 
                 foreach (PDGroup importGroup in importGroups)
                 {
-                    // Code "11" adds a group and "13" deletes one; any other code is skipped.
-                    if ( importGroup.proc == "11" )
+                    // Proc.Add adds a group and Proc.Delete deletes one; any other code is skipped.
+                    if ( importGroup.proc == PDGroup.Proc.Add )
                     {
                         groupTable.InsertGroup( importGroup );
                     }
-                    else if ( importGroup.proc == "13" )
+                    else if ( importGroup.proc == PDGroup.Proc.Delete )
                     {
                         groupTable.DeleteGroup(importGroup.name);
                     }
@@ -153,13 +153,13 @@ namespace AD_Tool.ExportDB
                         pdGroup = groupTable.GetGroup(groupName);
                     }
 
-                    // Code "21" adds a member and "23" removes one; any other code is skipped but
+                    // Proc.AddMember adds a member and Proc.DelMember removes one; any other code is skipped but
                     // still keeps the group loaded.
-                    if (importMember.proc == "21")
+                    if (importMember.proc == PDGroup.Proc.AddMember)
                     {
                         pdGroup.AddMember(importMember.type, importMember.id);
                     }
-                    else if (importMember.proc == "23")
+                    else if (importMember.proc == PDGroup.Proc.DelMember)
                     {
                         pdGroup.DeleteMember(importMember.type, importMember.id);
                     }

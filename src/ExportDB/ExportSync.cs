@@ -30,7 +30,7 @@ namespace AD_Tool.ExportDB
 
             try
             {
-                pdClient.ExportUser("export_user.csv");
+                pdClient.ExportUser(Global.EXPORT_USER_CSV);
             }
             catch (Exception ex)
             {
@@ -49,7 +49,7 @@ namespace AD_Tool.ExportDB
             }
             try
             {
-                pdClient.ExportGroup("export_group.csv");
+                pdClient.ExportGroup(Global.EXPORT_GROUP_CSV);
             }
             catch (Exception ex)
             {
@@ -75,7 +75,7 @@ namespace AD_Tool.ExportDB
                 }
                 else
                 {
-                    euLogic.SyncExportCSV("export_user.csv");
+                    euLogic.SyncExportCSV(Global.EXPORT_USER_CSV);
                 }
 
                 ExportGroupLogic egLogic = new ExportGroupLogic();
@@ -85,7 +85,7 @@ namespace AD_Tool.ExportDB
                 }
                 else
                 {
-                    egLogic.SyncExportCSV("export_group.csv");
+                    egLogic.SyncExportCSV(Global.EXPORT_GROUP_CSV);
                 }
 
                 return true;
@@ -101,7 +101,7 @@ namespace AD_Tool.ExportDB
             {
                 // The downloaded files are always moved or removed, even after a failure, so a
                 // later run never reads a stale export.
-                foreach (string file in new[] {"export_user.csv", "export_group.csv"})
+                foreach (string file in new[] {Global.EXPORT_USER_CSV, Global.EXPORT_GROUP_CSV})
                     if (File.Exists(file))
                     {
                         if (Global.systemOption.IsImportDataAsSave)

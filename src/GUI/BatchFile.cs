@@ -37,16 +37,16 @@ namespace AD_Tool.GUI
                 };
 
                 var batString = string.Join("\r\n", arr);
-                var vbsCommand = String.Format("cscript {0} {1}", vbsPath, "adinfo.csv");
-                var adCommand = String.Format("{0} -i {1}", Global.APP_PATH, "adinfo.csv");
+                var vbsCommand = String.Format("cscript {0} {1}", vbsPath, Global.AD_EXPORT_CSV);
+                var adCommand = String.Format("{0} -i {1}", Global.APP_PATH, Global.AD_EXPORT_CSV);
 
                 if (this.withExport)
                 {
                     // The -e flag adds an export step to the same import.
-                    adCommand = String.Format("{0} -e -i {1}", Global.APP_PATH, "adinfo.csv");
+                    adCommand = String.Format("{0} -e -i {1}", Global.APP_PATH, Global.AD_EXPORT_CSV);
                 }
 
-                var delCommand = String.Format("del {0}", "adinfo.csv");
+                var delCommand = String.Format("del {0}", Global.AD_EXPORT_CSV);
 
                 sw.WriteLine(String.Format(batString, vbsCommand, adCommand, delCommand));
             }

@@ -141,12 +141,12 @@ namespace AD_Tool.GUI
 
             SaveConfig();
 
-            // The scripts are built from the config just saved. "ad_export.vbs" is the name the
-            // batch file calls, so both names must change together.
+            // The scripts are built from the config just saved. The batch file calls the script by the
+            // name it is written under.
             VBSScripter vbs = new VBSScripter(config.adServer.server, config.adServer.baseDN, config.adFilter, config.adAttrMap.CreateAttributeMap());
-            vbs.CreateLdapVBS("ad_export.vbs");
-            BatchFile batch = new BatchFile("ad_export.vbs", config.batchWithExport);
-            batch.CreateBatch("ad_sync.bat");
+            vbs.CreateLdapVBS(Global.LDAP_VBS);
+            BatchFile batch = new BatchFile(Global.LDAP_VBS, config.batchWithExport);
+            batch.CreateBatch(Global.BATCH);
             Util.ShowMessage("バッチファイルを生成しました。");
         }
         

@@ -58,7 +58,7 @@ namespace AD_Tool.Import
 
             // The caller's group is copied before proc is set, so its object is left unchanged.
             var group = new PDGroup(pdGroup);
-            group.proc = "13";
+            group.proc = PDGroup.Proc.Delete;
             AddBuffer(group);
         }
 

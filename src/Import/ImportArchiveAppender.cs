@@ -17,9 +17,9 @@ namespace AD_Tool.Import
 
         public ImportArchiveAppender()
         {
-            ImportUserSavePath = IOUtil.GetImportDataFilePath("import_user.csv");
-            ImportGroupSavePath = IOUtil.GetImportDataFilePath("import_group.csv");
-            ImportMemberSavePath = IOUtil.GetImportDataFilePath("import_member.csv");
+            ImportUserSavePath = IOUtil.GetImportDataFilePath(Global.IMPORT_USER_CSV);
+            ImportGroupSavePath = IOUtil.GetImportDataFilePath(Global.IMPORT_GROUP_CSV);
+            ImportMemberSavePath = IOUtil.GetImportDataFilePath(Global.IMPORT_MEMBER_CSV);
         }
 
         public void Archive(IEnumerable<PDUser> import, string[] columns)

@@ -25,9 +25,9 @@ namespace AD_Tool.Import
 
             // A leftover import file from a crashed run is removed so it cannot be sent by
             // mistake.
-            if (File.Exists("import_group.csv"))
+            if (File.Exists(Global.IMPORT_GROUP_CSV))
             {
-                File.Delete("import_group.csv");
+                File.Delete(Global.IMPORT_GROUP_CSV);
             }
         }
         #endregion
@@ -60,7 +60,7 @@ namespace AD_Tool.Import
 
         public void AddGroup(PDGroup pdGroup)
         {
-            pdGroup.proc = "11";
+            pdGroup.proc = PDGroup.Proc.Add;
             AddBuffer(pdGroup);
         }
 
@@ -90,10 +90,10 @@ namespace AD_Tool.Import
 
                 // The file is overwritten each batch, except in test mode, where append keeps
                 // every batch in one file for inspection.
-                CreateImportGroupFile("import_group.csv", import);
+                CreateImportGroupFile(Global.IMPORT_GROUP_CSV, import);
                 if (!Global.TEST_MODE)
                 {
-                    client.ImportGroup("import_group.csv");
+                    client.ImportGroup(Global.IMPORT_GROUP_CSV);
                     ImportInterval.Reset();
                 }
 
@@ -102,8 +102,8 @@ namespace AD_Tool.Import
                 var logic = new ExportGroupLogic();
                 logic.SyncImport(import);
 
-                addCount += import.Count(g => g.proc == "11");
-                deleteCount += import.Count(g => g.proc == "13");
+                addCount += import.Count(g => g.proc == PDGroup.Proc.Add);
+                deleteCount += import.Count(g => g.proc == PDGroup.Proc.Delete);
                 import.Clear();
                 ++importNo;
                 Log.Debug(string.Format("グループインポート({0})：{1}ms", importNo, tc.Stop()));
@@ -139,8 +139,8 @@ namespace AD_Tool.Import
                 var importGroupsUntilFailure = import.Take(failureCount - 1);
                 logic.SyncImport(importGroupsUntilFailure);
 
-                addCount += importGroupsUntilFailure.Count(g => g.proc == "11");
-                deleteCount += importGroupsUntilFailure.Count(g => g.proc == "13");
+                addCount += importGroupsUntilFailure.Count(g => g.proc == PDGroup.Proc.Add);
+                deleteCount += importGroupsUntilFailure.Count(g => g.proc == PDGroup.Proc.Delete);
                 // エラーとなった行からの再試行
                 importNo++;
 
@@ -153,9 +153,9 @@ namespace AD_Tool.Import
                 // next batch starts fresh.
                 if (!Global.TEST_MODE)
                 {
-                    if (File.Exists("import_group.csv"))
+                    if (File.Exists(Global.IMPORT_GROUP_CSV))
                     {
-                        File.Delete("import_group.csv");
+                        File.Delete(Global.IMPORT_GROUP_CSV);
                     }
                 }
             }

@@ -22,9 +22,9 @@ namespace AD_Tool.Import
             this.client = client;
             this.archiver = archiver;
 
-            if (File.Exists("import_member.csv"))
+            if (File.Exists(Global.IMPORT_MEMBER_CSV))
             {
-                File.Delete("import_member.csv");
+                File.Delete(Global.IMPORT_MEMBER_CSV);
             }
         }
         #endregion
@@ -59,12 +59,12 @@ namespace AD_Tool.Import
 
         public void AddMember(string name, string type, string id)
         {
-            AddBuffer(new PDMember("21", name, type, id));
+            AddBuffer(new PDMember(PDGroup.Proc.AddMember, name, type, id));
         }
 
         public void DeleteMember(string name, string type, string id)
         {
-            AddBuffer(new PDMember("23", name, type, id));
+            AddBuffer(new PDMember(PDGroup.Proc.DelMember, name, type, id));
         }
 
         public void Sync()
@@ -95,13 +95,13 @@ namespace AD_Tool.Import
             {
                 var tc = new TimeCounter();
 
-                CreateImportMemberFile("import_member.csv", import);
+                CreateImportMemberFile(Global.IMPORT_MEMBER_CSV, import);
 
                 if (!Global.TEST_MODE)
                 {
                     // Member rows share the group column layout, so they are sent through
                     // ImportGroup.
-                    client.ImportGroup("import_member.csv");
+                    client.ImportGroup(Global.IMPORT_MEMBER_CSV);
                     ImportInterval.Reset();
                 }
 
@@ -109,8 +109,8 @@ namespace AD_Tool.Import
                 var logic = new ExportGroupLogic();
                 logic.SyncImport(import);
 
-                addCount += import.Count(u => u.proc == "21");
-                deleteCount += import.Count(u => u.proc == "23");
+                addCount += import.Count(u => u.proc == PDGroup.Proc.AddMember);
+                deleteCount += import.Count(u => u.proc == PDGroup.Proc.DelMember);
                 import.Clear();
                 ++importNo;
                 Log.Debug(string.Format("メンバーインポート({0})：{1}ms", importNo, tc.Stop()));
@@ -141,8 +141,8 @@ namespace AD_Tool.Import
                 var importMembersUntilFailure = import.Take(failureCount - 1);
                 logic.SyncImport(importMembersUntilFailure);
 
-                addCount += importMembersUntilFailure.Count(m => m.proc == "21");
-                deleteCount += importMembersUntilFailure.Count(m => m.proc == "23");
+                addCount += importMembersUntilFailure.Count(m => m.proc == PDGroup.Proc.AddMember);
+                deleteCount += importMembersUntilFailure.Count(m => m.proc == PDGroup.Proc.DelMember);
                 // エラーとなった行からの再試行
                 importNo++;
 
@@ -153,9 +153,9 @@ namespace AD_Tool.Import
             {
                 if (!Global.TEST_MODE)
                 {
-                    if (File.Exists("import_member.csv"))
+                    if (File.Exists(Global.IMPORT_MEMBER_CSV))
                     {
-                        File.Delete("import_member.csv");
+                        File.Delete(Global.IMPORT_MEMBER_CSV);
                     }
                 }
             }

@@ -1,5 +1,6 @@
 using AD_Tool.API;
 using AD_Tool.Common;
+using AD_Tool.Config;
 using AD_Tool.ExportDB;
 using NLog;
 using System;
@@ -82,9 +83,9 @@ namespace AD_Tool.Import
 
             // A leftover file from an earlier run is removed so the first batch never appends to
             // or reuses stale rows.
-            if (File.Exists("import_user.csv"))
+            if (File.Exists(Global.IMPORT_USER_CSV))
             {
-                File.Delete("import_user.csv");
+                File.Delete(Global.IMPORT_USER_CSV);
             }
         }
 
@@ -96,7 +97,7 @@ namespace AD_Tool.Import
         protected bool IsSelected(PDUser pdUser)
         {
             string mode = Global.systemOption.user_import;
-            if (mode == "add")
+            if (mode == SystemOption.UserImport.Add)
             {
                 // The DN is still recorded, so a skipped update still brings the stored path up to
                 // date.
@@ -110,20 +111,20 @@ namespace AD_Tool.Import
                     return false;
                 }
             }
-            if(mode == "update" && pdUser.proc != PDUser.Proc.Update)
+            if(mode == SystemOption.UserImport.Update && pdUser.proc != PDUser.Proc.Update)
             {
                 return false;
             }
-            if(mode == "all" || mode == "update")
+            if(mode == SystemOption.UserImport.All || mode == SystemOption.UserImport.Update)
             {
                 if (pdUser.proc == PDUser.Proc.Update)
                 {
                     string update_mode = Global.systemOption.update_mode;
-                    if (update_mode == "normal" && pdUser.statusLock != PDUser.Status.Using)
+                    if (update_mode == SystemOption.UpdateMode.Normal && pdUser.statusLock != PDUser.Status.Using)
                     {
                         return false;
                     }
-                    if (update_mode == "lock" && pdUser.statusLock != PDUser.Status.Locked)
+                    if (update_mode == SystemOption.UpdateMode.Lock && pdUser.statusLock != PDUser.Status.Locked)
                     {
                         AddUpdateDN(pdUser.userId, pdUser.dn);
                         return false;
@@ -189,12 +190,12 @@ namespace AD_Tool.Import
             try
             {
                 TimeCounter tc = new TimeCounter();
-                CreateImportUserFile("import_user.csv", import);
+                CreateImportUserFile(Global.IMPORT_USER_CSV, import);
                 if (!Global.TEST_MODE)
                 {
                     if (client != null)
                     {
-                        client.ImportUser("import_user.csv");
+                        client.ImportUser(Global.IMPORT_USER_CSV);
                     }
                     ImportInterval.Reset();
                 }
@@ -266,9 +267,9 @@ namespace AD_Tool.Import
             {
                 // In test mode the file is kept and appended to, which leaves a record of every
                 // batch.
-                if (!Global.TEST_MODE && File.Exists("import_user.csv"))
+                if (!Global.TEST_MODE && File.Exists(Global.IMPORT_USER_CSV))
                 {
-                    File.Delete("import_user.csv");
+                    File.Delete(Global.IMPORT_USER_CSV);
                 }
             }
         }
