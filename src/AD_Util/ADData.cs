@@ -520,8 +520,6 @@ namespace AD_Tool.AD_Util
             pdUser.mail = mail;
             pdUser.familyName = familyName;
             pdUser.firstName = firstName;
-            pdUser.familyNameKana = familyName;
-            pdUser.firstName = firstName;
             pdUser.familyNameKana = familyNameKana;
             pdUser.firstNameKana = firstNameKana;
 

@@ -171,8 +171,7 @@ namespace AD_Tool.API
                 ps.Add("size", size.ToString());
             }
             ps.Add("force", force.ToString());
-            var response = PostAPI("pretestUploadFile", ps);
-            return response;
+            return PostAPI("pretestUploadFile", ps);
         }
 
         public string UploadFile(string token, string filedata, bool autoRename = false)
@@ -212,8 +211,7 @@ namespace AD_Tool.API
             var ps = new NameValueCollection();
             // The single path is sent as a one-element JSON array string.
             ps.Add("pathes", "[\"" + path + "\"]");
-            var response = PostAPI("pretestDownloadFiles", ps);
-            return response;
+            return PostAPI("pretestDownloadFiles", ps);
         }
 
         public bool DownloadFile(string token, string filedata)
@@ -309,7 +307,7 @@ namespace AD_Tool.API
                 var line = reader.ReadLine();
                 try
                 {
-                    var parsed = DynamicJson.Parse(line);
+                    DynamicJson.Parse(line);
                 }
                 catch (Exception)
                 {

@@ -139,7 +139,7 @@ namespace AD_Tool.Common
             // The top 53 bits divided by 2^53 give a double in [0, 1). ToString follows the
             // current culture's decimal separator.
             double value = (BitConverter.ToUInt64(buf, 0) >> 11) / (double)(1UL << 53);
-            return value.ToString() ?? "";
+            return value.ToString();
         }
 
         public static string GetProductName()

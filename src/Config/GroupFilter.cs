@@ -38,13 +38,13 @@ namespace AD_Tool.Config
             this.filterLdap = groupFilter.filterLdap;
             // The list is copied, so later edits to either filter's exclusion list do not affect
             // the other.
-            this.exclGroups = groupFilter.exclGroups.ToList<string>();
+            this.exclGroups = groupFilter.exclGroups.ToList();
         }
 
         public GroupFilter(string filterLdap, List<string> exclGroups) : this()
         {
             this.filterLdap = filterLdap;
-            this.exclGroups = exclGroups.ToList<string>();
+            this.exclGroups = exclGroups.ToList();
         }
 
         public string GetLdapFilter()

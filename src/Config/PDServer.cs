@@ -27,7 +27,7 @@ namespace AD_Tool.Config
             {
                 return;
             }
-            url = pdServer.url; ;
+            url = pdServer.url;
             corpId = pdServer.corpId;
             adminId = pdServer.adminId;
             _enc_password = pdServer._enc_password;

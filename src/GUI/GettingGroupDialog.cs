@@ -48,7 +48,7 @@ namespace AD_Tool.GUI
 			var ldapUrl = "LDAP://" + adServerIP + "/" + ouDN;
 			try
 			{
-				var entry = (new DirectoryEntry(ldapUrl));
+				var entry = new DirectoryEntry(ldapUrl);
 				// Reading distinguishedName binds to the server, so connection or path errors
 				// surface here inside the try.
 				var rootDN = (string)entry.Properties["distinguishedName"][0];
@@ -64,8 +64,6 @@ namespace AD_Tool.GUI
 					ds.PropertiesToLoad.Add("cn");
 					ds.PropertiesToLoad.Add("distinguishedName");
 					ds.SearchScope = searchScope;
-					var tree = new System.Windows.Forms.TreeNode(rootDN);
-					tree.Tag = rootDN;
 					using (var results = ds.FindAll())
 					{
 						foreach (SearchResult res in results)

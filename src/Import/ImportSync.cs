@@ -269,14 +269,14 @@ namespace AD_Tool.Import
 
                     // メンバー削除（念のため）
                     IEnumerable<string> deleteMemUsers = pdGroup.members
-                        .Where((PDGroup.Member m) => m.type == PDGroup.MemberType.User)
-                        .Select((PDGroup.Member m) => m.id)
-                        .Where((string u) => !excl.IsExclUser(u) && dbSyncUser.Contains(u) && !excl.isExclRole(userRoleMap[u]));
+                        .Where(m => m.type == PDGroup.MemberType.User)
+                        .Select(m => m.id)
+                        .Where(u => !excl.IsExclUser(u) && dbSyncUser.Contains(u) && !excl.isExclRole(userRoleMap[u]));
                     IEnumerable<string> deleteMemGroups = pdGroup.members
-                        .Where((PDGroup.Member m) => m.type == PDGroup.MemberType.Group)
-                        .Select((PDGroup.Member m) => m.id);
+                        .Where(m => m.type == PDGroup.MemberType.Group)
+                        .Select(m => m.id);
                     deleteMemGroups = deleteMemGroups
-                        .Where((string u) => !excl.IsExclGroup(u) && dbSyncGroup.Contains(u));
+                        .Where(u => !excl.IsExclGroup(u) && dbSyncGroup.Contains(u));
 
                     foreach (string u in deleteMemUsers)
                     {
@@ -363,9 +363,9 @@ namespace AD_Tool.Import
 
                         // Only memberOf DNs that resolve to a group accepted in the first pass are
                         // used. Other DNs are dropped without notice.
-                        IEnumerable<string> memberOfDN = adUser.memberOf.Where((string dn) => adDnGroupMap.ContainsKey(dn));
-                        IEnumerable<string> memberOfGroupName = memberOfDN.Select((string dn) => adDnGroupMap[dn]);
-                        memberOfGroupName = memberOfGroupName.Where((string g) => !excl.IsExclGroup(g) && dbSyncGroup.Contains(g));
+                        IEnumerable<string> memberOfDN = adUser.memberOf.Where(dn => adDnGroupMap.ContainsKey(dn));
+                        IEnumerable<string> memberOfGroupName = memberOfDN.Select(dn => adDnGroupMap[dn]);
+                        memberOfGroupName = memberOfGroupName.Where(g => !excl.IsExclGroup(g) && dbSyncGroup.Contains(g));
                         foreach (string g in memberOfGroupName)
                         {
                             if (!adGroupMap.ContainsKey(g))
@@ -414,9 +414,9 @@ namespace AD_Tool.Import
                         {
                             adGroupMap.Add(groupName, new List<Member>());
                         }
-                        IEnumerable<string> memberOfDN = adGroup.memberOf.Where((string dn) => adDnGroupMap.ContainsKey(dn));
-                        IEnumerable<string> memberOfGroupName = memberOfDN.Select((string dn) => adDnGroupMap[dn]);
-                        memberOfGroupName = memberOfGroupName.Where((string g) => !excl.IsExclGroup(g) && dbSyncGroup.Contains(g));
+                        IEnumerable<string> memberOfDN = adGroup.memberOf.Where(dn => adDnGroupMap.ContainsKey(dn));
+                        IEnumerable<string> memberOfGroupName = memberOfDN.Select(dn => adDnGroupMap[dn]);
+                        memberOfGroupName = memberOfGroupName.Where(g => !excl.IsExclGroup(g) && dbSyncGroup.Contains(g));
                         foreach (string g in memberOfGroupName)
                         {
                             if (!adGroupMap.ContainsKey(g))
@@ -447,21 +447,21 @@ namespace AD_Tool.Import
                 foreach (KeyValuePair<string, List<Member>> adGroup in adGroupMap)
                 {
                     string groupName = adGroup.Key;
-                    IEnumerable<string> adUsers = adGroup.Value.Where((Member m) => m.isUser()).Select((Member m) => m.id);
-                    IEnumerable<string> adGroups = adGroup.Value.Where((Member m) => m.isGroup()).Select((Member m) => m.id);
+                    IEnumerable<string> adUsers = adGroup.Value.Where(m => m.isUser()).Select(m => m.id);
+                    IEnumerable<string> adGroups = adGroup.Value.Where(m => m.isGroup()).Select(m => m.id);
 
                     PDGroup pdGroup = pdGroupTable.GetGroup(groupName);
 
                     IEnumerable<string> pdUsers = pdGroup.members
-                        .Where((PDGroup.Member m) => m.type == PDGroup.MemberType.User)
-                        .Select((PDGroup.Member m) => m.id);
+                        .Where(m => m.type == PDGroup.MemberType.User)
+                        .Select(m => m.id);
                     // Only the members this sync manages are compared, so members added on the
                     // service side outside the sync are left in place.
-                    pdUsers = pdUsers.Where((string u) => !excl.IsExclUser(u) && dbSyncUser.Contains(u) && !excl.isExclRole(userRoleMap[u]));
+                    pdUsers = pdUsers.Where(u => !excl.IsExclUser(u) && dbSyncUser.Contains(u) && !excl.isExclRole(userRoleMap[u]));
                     IEnumerable<string> pdGroups = pdGroup.members
-                        .Where((PDGroup.Member m) => m.type == PDGroup.MemberType.Group)
-                        .Select((PDGroup.Member m) => m.id);
-                    pdGroups = pdGroups.Where((string u) => !excl.IsExclGroup(u) && dbSyncGroup.Contains(u));
+                        .Where(m => m.type == PDGroup.MemberType.Group)
+                        .Select(m => m.id);
+                    pdGroups = pdGroups.Where(u => !excl.IsExclGroup(u) && dbSyncGroup.Contains(u));
 
                     // Members in the export but not on the service are added, and members on the
                     // service but not in the export are removed.

@@ -207,10 +207,10 @@ namespace AD_Tool.Import
 
                 // Locks are counted as updates as well, so lockCount is a subset of updateCount
                 // and not an extra total.
-                addCount += import.Count((PDUser u) => u.proc == PDUser.Proc.Add);
-                updateCount += import.Count((PDUser u) => u.proc == PDUser.Proc.Update);
-                lockCount += import.Count((PDUser u) => u.proc == PDUser.Proc.Update && u.statusLock == PDUser.Status.Locked);
-                deleteCount += import.Count((PDUser u) => u.proc == PDUser.Proc.Delete);
+                addCount += import.Count(u => u.proc == PDUser.Proc.Add);
+                updateCount += import.Count(u => u.proc == PDUser.Proc.Update);
+                lockCount += import.Count(u => u.proc == PDUser.Proc.Update && u.statusLock == PDUser.Status.Locked);
+                deleteCount += import.Count(u => u.proc == PDUser.Proc.Delete);
 
                 import.Clear();
 
@@ -253,10 +253,10 @@ namespace AD_Tool.Import
                     ExportUserLogic logic = new ExportUserLogic();
                     logic.SyncImport(users);
 
-                    addCount += users.Count((PDUser u) => u.proc == PDUser.Proc.Add);
-                    updateCount += users.Count((PDUser u) => u.proc == PDUser.Proc.Update);
-                    lockCount += users.Count((PDUser u) => u.proc == PDUser.Proc.Update && u.statusLock == PDUser.Status.Locked);
-                    deleteCount += users.Count((PDUser u) => u.proc == PDUser.Proc.Delete);
+                    addCount += users.Count(u => u.proc == PDUser.Proc.Add);
+                    updateCount += users.Count(u => u.proc == PDUser.Proc.Update);
+                    lockCount += users.Count(u => u.proc == PDUser.Proc.Update && u.statusLock == PDUser.Status.Locked);
+                    deleteCount += users.Count(u => u.proc == PDUser.Proc.Delete);
 
                     importNo++;
                     Log.Warn($"{fno}行目：{import[fno - 1].ToPasswordMaskCsvString()}");
