@@ -1,15 +1,15 @@
 namespace AD_Tool.Config {
     /// <summary>
-    /// 备份配置类
+    /// バックアップ設定
     /// </summary>
     public class BackupConfig {
-        /// <summary>备份类型</summary>
+        /// <summary>バックアップ種別</summary>
         public int backupType { get; set; }
 
-        /// <summary>备份文件保存路径</summary>
+        /// <summary>バックアップ先フォルダ</summary>
         public string backupPath { get; set; }
 
-        /// <summary>是否开启自动备份</summary>
+        /// <summary>インポート後に自動バックアップするか</summary>
         public bool autoBackup { get; set; }
 
         /// <summary>

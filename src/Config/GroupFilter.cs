@@ -5,7 +5,7 @@ namespace AD_Tool.Config
 {
     public class GroupFilter
     {
-        // Filter auf the AD-Service for exsisting Groups
+        // LDAP filter for the groups read from the directory
         public string filterLdap { get; set; }
 
         // Groups to Exclude from the List

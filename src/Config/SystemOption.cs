@@ -52,8 +52,8 @@ namespace AD_Tool.Config
         public int importMax = 1000; //取込み件数の最大
         public int importIntervalSec = 60;  //取込み検索間隔(秒)
 
-        //・save ... 非表示番号取込みの際、受診ヘッダおよび受信詳細をテーブルに保存する
-        //・none ... 取込み対象の番号で文書を検索し、文書番号情報が付与されていない場合のみ、受診ヘッダおよび受信詳細を退避する
+        //・save ... エクスポート・インポートしたCSVを importdata フォルダに保存する
+        //・none ... 保存しない (デフォルト)
         private readonly string importdata = ImportData.None;
 
         //・all ... 追加も更新も行う (デフォルト) 
