@@ -53,7 +53,7 @@ namespace AD_Tool.AD_Util
 
         public bool CreateLdapVBS(string filePath)
         {
-            var str = ReadTemplateVBS();
+            var template = ReadTemplateVBS();
 
             // The four mandatory attributes become a presence filter. Unmapped ("") or duplicate
             // attributes are dropped.
@@ -134,7 +134,7 @@ namespace AD_Tool.AD_Util
 
             // The template must use placeholders {0} to {5} in this order. Any literal braces in
             // it must be doubled, or string.Format throws.
-            string content = string.Format(str, server, baseDN, requiredAttrs, cols_vbs, cols_csv, sWhere);
+            string content = string.Format(template, server, baseDN, requiredAttrs, cols_vbs, cols_csv, sWhere);
 
             // Written in Shift_JIS; characters outside that encoding are replaced when written.
             using (StreamWriter sw = new StreamWriter(filePath, false, System.Text.Encoding.GetEncoding("shift_jis")))
