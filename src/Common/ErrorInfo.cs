@@ -86,7 +86,7 @@ namespace AD_Tool.Common
         /// </summary>
         public static IEnumerable<Exception>    OtherExceptions     { get { return errs.Where(e => !ServerExceptions.Contains(e) && !WebExceptions.Contains(e)); } }
 
-        public static IEnumerable<Exception>    AllExceptions        { get { return errs; } }
+        public static IEnumerable<Exception>    AllExceptions       { get { return errs; } }
 
         /// <summary>
         /// インポートエラー

@@ -26,8 +26,8 @@ namespace AD_Tool.Database
                 //情報を取得
                 var fields = Enumerable.Range(0, reader.VisibleFieldCount).Select(i => reader.GetString(i));
 
-                // The rows are read as PDGroup with PDGroup.Proc.None as the first argument, and the columns
-                // follow in table order.
+                // The rows are read as PDGroup with PDGroup.Proc.None as the first argument, and the
+                // columns follow in table order.
                 return new PDGroup(PDGroup.Proc.None, fields.ToArray());
             }
         }

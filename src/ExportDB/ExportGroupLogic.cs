@@ -153,8 +153,8 @@ namespace AD_Tool.ExportDB
                         pdGroup = groupTable.GetGroup(groupName);
                     }
 
-                    // Proc.AddMember adds a member and Proc.DelMember removes one; any other code is skipped but
-                    // still keeps the group loaded.
+                    // Proc.AddMember adds a member and Proc.DelMember removes one; any other code is
+                    // skipped but still keeps the group loaded.
                     if (importMember.proc == PDGroup.Proc.AddMember)
                     {
                         pdGroup.AddMember(importMember.type, importMember.id);

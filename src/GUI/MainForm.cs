@@ -141,8 +141,8 @@ namespace AD_Tool.GUI
 
             SaveConfig();
 
-            // The scripts are built from the config just saved. The batch file calls the script by the
-            // name it is written under.
+            // The scripts are built from the config just saved. The batch file calls the script by
+            // the name it is written under.
             VBSScripter vbs = new VBSScripter(config.adServer.server, config.adServer.baseDN, config.adFilter, config.adAttrMap.CreateAttributeMap());
             vbs.CreateLdapVBS(Global.LDAP_VBS);
             BatchFile batch = new BatchFile(Global.LDAP_VBS, config.batchWithExport);
